@@ -1,5 +1,4 @@
 using ValleLio.Lib.CIstek;
-using ValleLio.Lib.Yardimci;
 using System.Collections.Generic;
 
 namespace ValleLio.WS.CIslem

@@ -18,7 +18,7 @@ namespace ValleLio.WS.CIslem
         #region Belge
         internal static DjaBelgeCL Ekle(DjaBelgeType gType)
         {
-            long id = VtIslem.VtLinaId("DJASAYFA", new LinaColumn() { ColAd = "ID" }, LinaIdIslemTuru.IdArttirKeyYok, null, new List<LinaColumn>
+            long id = VtIslem.VtLinaId("DJASAYFA", new LinaColumn() { ColAd = "ID" }, GalvarexIdIslemTuru.IdArttirKeyYok, null, new List<LinaColumn>
                 {
                     new LinaColumn(){ColAd="ILKKAYITKULLANICIID",ColValue=gType.Istek.KullaniciId},
                     new LinaColumn(){ColAd="ILKKAYITTARIHI",ColValue=DateTime.Now}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using Galvarex.Common;
+using Lina.Common;
 using ValleLio.WS;
 using ValleLio.WS.Vt;
 using ValleLio.Lib;
@@ -19,11 +19,11 @@ namespace ValleLio.WS.CIslem
             if (pSirket.KayitVar == false)
             {
                 int lisansFirma = 0;
-                lisansFirma = ObjeDonustur.GalvarexInt(VtIslem.ExecuteScalar($@"SELECT FIRMASAYISI
+                lisansFirma = ObjeDonustur.LinaInt(VtIslem.ExecuteScalar($@"SELECT FIRMASAYISI
                             FROM MUSTERI
                             WHERE LISANSKODU ={SqlVtIslem.SqlKolonEkle(kurumKod)}", "YONETICI"));
 
-                if (ObjeDonustur.GalvarexInt(VtIslem.ExecuteScalar("SELECT count(*) FROM MUH_TANITIM_FIRMA", kurumKod)) >= lisansFirma)
+                if (ObjeDonustur.LinaInt(VtIslem.ExecuteScalar("SELECT count(*) FROM MUH_TANITIM_FIRMA", kurumKod)) >= lisansFirma)
                 {
                     sonuc = "Kaydedilebilecek Maximum Firma Sayısını Aştınız. \n KAYIT BAŞARISIZ 1";
                 }
@@ -34,9 +34,9 @@ namespace ValleLio.WS.CIslem
                     {
                         foreach (DataRow dr in VtIslem.ExecuteReader($@"SELECT NVL(ID,0) AS ID
                              FROM MUH_TANITIM_FIRMA
-                             WHERE UNVANI={SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(pSirket.Unvani))}", kurumKod).Rows)
+                             WHERE UNVANI={SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(pSirket.Unvani))}", kurumKod).Rows)
                         {
-                            xid = ObjeDonustur.GalvarexLong(dr["ID"]);
+                            xid = ObjeDonustur.LinaLong(dr["ID"]);
                         }
                         if (xid > 0)
                         {
@@ -47,9 +47,9 @@ namespace ValleLio.WS.CIslem
                     {
                         foreach (DataRow dr in VtIslem.ExecuteReader($@"SELECT NVL(ID,0) AS ID
                              FROM MUH_TANITIM_FIRMA
-                             WHERE ADI={SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(pSirket.Adi))}", kurumKod).Rows)
+                             WHERE ADI={SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(pSirket.Adi))}", kurumKod).Rows)
                         {
-                            xid = ObjeDonustur.GalvarexLong(dr["ID"]);
+                            xid = ObjeDonustur.LinaLong(dr["ID"]);
                         }
                         if (xid > 0)
                         {
@@ -125,10 +125,10 @@ namespace ValleLio.WS.CIslem
                 }
                 else
                 {
-                    GalvarexIdReturn galvarexIdReturn = new GalvarexIdReturn();
-                    galvarexIdReturn = VtIslem.VtGalvarexId("MUH_TANITIM_FIRMA", new GalvarexColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyArttir, new List<GalvarexColumn>() { new GalvarexColumn { ColAd = "KODU", ColValue = pSirket.Kodu } }, null, kurumKod);
+                    LinaIdReturn galvarexIdReturn = new LinaIdReturn();
+                    galvarexIdReturn = VtIslem.VtLinaId("MUH_TANITIM_FIRMA", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyArttir, new List<LinaColumn>() { new LinaColumn { ColAd = "KODU", ColValue = pSirket.Kodu } }, null, kurumKod);
                     long PkValueID = galvarexIdReturn.PkValue;
-                    long xKodu = ObjeDonustur.GalvarexLong(galvarexIdReturn.UiValue);
+                    long xKodu = ObjeDonustur.LinaLong(galvarexIdReturn.UiValue);
 
                     if (pSirket.MuhasebeBeyanSekli == 1)
                     {
@@ -203,65 +203,65 @@ namespace ValleLio.WS.CIslem
             xSirket.KayitVar = false;
             if (dt.Rows.Count > 0)
             {
-                xSirket.Id = ObjeDonustur.GalvarexLong(dt.Rows[0]["ID"]);
-                xSirket.Kodu = ObjeDonustur.GalvarexLong(dt.Rows[0]["KODU"]);
-                xSirket.Adi = ObjeDonustur.GalvarexString(dt.Rows[0]["ADI"]);
-                xSirket.FirmaCesit = ObjeDonustur.GalvarexString(dt.Rows[0]["FIRMACESIT"]);
-                xSirket.FirmaNosu = ObjeDonustur.GalvarexLong(dt.Rows[0]["FIRMANOSU"]);
-                xSirket.Unvani = ObjeDonustur.GalvarexString(dt.Rows[0]["UNVANI"]);
-                xSirket.VergiDairesi = ObjeDonustur.GalvarexString(dt.Rows[0]["VERGIDAIRESI"]);
-                xSirket.VergiDairesiKodu = ObjeDonustur.GalvarexString(dt.Rows[0]["VERGIDAIRESIKODU"]);
-                xSirket.VergiNo = ObjeDonustur.GalvarexString(dt.Rows[0]["VERGINO"]);
-                xSirket.Kimlik = ObjeDonustur.GalvarexLong(dt.Rows[0]["KIMLIK"]);
-                xSirket.Kaza = ObjeDonustur.GalvarexString(dt.Rows[0]["KAZA"]);
-                xSirket.Kasaba = ObjeDonustur.GalvarexString(dt.Rows[0]["KASABA"]);
-                xSirket.Mahalle = ObjeDonustur.GalvarexString(dt.Rows[0]["MAHALLE"]);
-                xSirket.PostaKodu = ObjeDonustur.GalvarexString(dt.Rows[0]["POSTAKODU"]);
-                xSirket.Adres = ObjeDonustur.GalvarexString(dt.Rows[0]["ADRES"]);
-                xSirket.Telefon1 = ObjeDonustur.GalvarexString(dt.Rows[0]["TELEFON1"]);
-                xSirket.Telefon2 = ObjeDonustur.GalvarexString(dt.Rows[0]["TELEFON2"]);
-                xSirket.CepTelefon1 = ObjeDonustur.GalvarexString(dt.Rows[0]["CEPTELEFON1"]);
-                xSirket.CepTelefon2 = ObjeDonustur.GalvarexString(dt.Rows[0]["CEPTELEFON2"]);
-                xSirket.Fax = ObjeDonustur.GalvarexString(dt.Rows[0]["FAX"]);
-                xSirket.EPosta = ObjeDonustur.GalvarexString(dt.Rows[0]["EPOSTA"]);
-                xSirket.WebAdresi = ObjeDonustur.GalvarexString(dt.Rows[0]["WEBADRESI"]);
-                xSirket.FaaliyetTipi = ObjeDonustur.GalvarexString(dt.Rows[0]["FAALIYETTIPI"]);
-                xSirket.FisAylikYillik = ObjeDonustur.GalvarexInt(dt.Rows[0]["FISAYLIKYILLIK"]);
-                xSirket.YasalMerkezAdresi = ObjeDonustur.GalvarexString(dt.Rows[0]["YASALMERKEZADRES"]);
-                xSirket.IkametgahAdresi = ObjeDonustur.GalvarexString(dt.Rows[0]["IKAMETGAHADRES"]);
-                xSirket.FaaliyetTuru = ObjeDonustur.GalvarexString(dt.Rows[0]["FAALIYETTURU"]);
-                xSirket.MuhasebeBeyanSekli = ObjeDonustur.GalvarexInt(dt.Rows[0]["MUHASEBEBEYANSEKLI"]);
-                xSirket.Iptal = ObjeDonustur.GalvarexInt(dt.Rows[0]["IPTAL"]);
-                xSirket.KurulusTarihi = ObjeDonustur.GalvarexDate(dt.Rows[0]["KURULUSTARIHI"]);
-                xSirket.MeslekOdasi = ObjeDonustur.GalvarexString(dt.Rows[0]["MESLEKODASI"]);
-                xSirket.MeslekOdasiSicilNo = ObjeDonustur.GalvarexString(dt.Rows[0]["MESLEKODASISICILNO"]);
-                xSirket.TemsilciAdi = ObjeDonustur.GalvarexString(dt.Rows[0]["TEMSILCIADI"]);
-                xSirket.TemsilciKimlikNo = ObjeDonustur.GalvarexLong(dt.Rows[0]["TEMSILCIKIMLIKNO"]);
-                xSirket.TemsilciTelefon = ObjeDonustur.GalvarexString(dt.Rows[0]["TEMSILCITELEFON"]);
-                xSirket.TemsilciAdresi = ObjeDonustur.GalvarexString(dt.Rows[0]["TEMSILCIADRESI"]);
-                xSirket.TemsilciFax = ObjeDonustur.GalvarexString(dt.Rows[0]["TEMSILCIFAX"]);
-                xSirket.TemsilciUnvani = ObjeDonustur.GalvarexString(dt.Rows[0]["TEMSILCIUNVANI"]);
-                xSirket.CalisilacakFirma = ObjeDonustur.GalvarexInt(dt.Rows[0]["CALISILACAKFIRMA"]);
-                xSirket.ParaCinsi = ObjeDonustur.GalvarexString(dt.Rows[0]["PARACINSI"]);
-                xSirket.MuhasebeciFirmaID = ObjeDonustur.GalvarexLong(dt.Rows[0]["MUHASEBECIFIRMAID"]);
-                xSirket.FirmaCariID = ObjeDonustur.GalvarexLong(dt.Rows[0]["FIRMACARIID"]);
-                xSirket.OnlineFirmaID = ObjeDonustur.GalvarexLong(dt.Rows[0]["ONLINEFIRMAID"]);
-                xSirket.OnlineLisansKodu = ObjeDonustur.GalvarexString(dt.Rows[0]["ONLINELISANSKODU"]);
-                xSirket.OnlineMuhLisansKodu = ObjeDonustur.GalvarexString(dt.Rows[0]["ONLINEMUHLISANSKODU"]);
-                xSirket.OnlineKullaniciKodu = ObjeDonustur.GalvarexString(dt.Rows[0]["ONLINEKULLANICIKODU"]);
-                xSirket.OnlineSifre = ObjeDonustur.GalvarexString(dt.Rows[0]["ONLINESIFRE"]);
-                xSirket.BeyannamesiIsletmeUsulu = ObjeDonustur.GalvarexInt(dt.Rows[0]["BEYANNAMESIISLETMEUSULU"]);
-                xSirket.Aciklama = ObjeDonustur.GalvarexString(dt.Rows[0]["ACIKLAMA"]);
-                xSirket.DosyaNo = ObjeDonustur.GalvarexString(dt.Rows[0]["DOSYANO"]);
-                xSirket.OzelHesapDonemi = ObjeDonustur.GalvarexInt(dt.Rows[0]["OZELHESAPDONEMI"]);
-                xSirket.ApiKey = ObjeDonustur.GalvarexString(dt.Rows[0]["APIKEY"]);
-                xSirket.ApiKodu = ObjeDonustur.GalvarexString(dt.Rows[0]["APIKODU"]);
+                xSirket.Id = ObjeDonustur.LinaLong(dt.Rows[0]["ID"]);
+                xSirket.Kodu = ObjeDonustur.LinaLong(dt.Rows[0]["KODU"]);
+                xSirket.Adi = ObjeDonustur.LinaString(dt.Rows[0]["ADI"]);
+                xSirket.FirmaCesit = ObjeDonustur.LinaString(dt.Rows[0]["FIRMACESIT"]);
+                xSirket.FirmaNosu = ObjeDonustur.LinaLong(dt.Rows[0]["FIRMANOSU"]);
+                xSirket.Unvani = ObjeDonustur.LinaString(dt.Rows[0]["UNVANI"]);
+                xSirket.VergiDairesi = ObjeDonustur.LinaString(dt.Rows[0]["VERGIDAIRESI"]);
+                xSirket.VergiDairesiKodu = ObjeDonustur.LinaString(dt.Rows[0]["VERGIDAIRESIKODU"]);
+                xSirket.VergiNo = ObjeDonustur.LinaString(dt.Rows[0]["VERGINO"]);
+                xSirket.Kimlik = ObjeDonustur.LinaLong(dt.Rows[0]["KIMLIK"]);
+                xSirket.Kaza = ObjeDonustur.LinaString(dt.Rows[0]["KAZA"]);
+                xSirket.Kasaba = ObjeDonustur.LinaString(dt.Rows[0]["KASABA"]);
+                xSirket.Mahalle = ObjeDonustur.LinaString(dt.Rows[0]["MAHALLE"]);
+                xSirket.PostaKodu = ObjeDonustur.LinaString(dt.Rows[0]["POSTAKODU"]);
+                xSirket.Adres = ObjeDonustur.LinaString(dt.Rows[0]["ADRES"]);
+                xSirket.Telefon1 = ObjeDonustur.LinaString(dt.Rows[0]["TELEFON1"]);
+                xSirket.Telefon2 = ObjeDonustur.LinaString(dt.Rows[0]["TELEFON2"]);
+                xSirket.CepTelefon1 = ObjeDonustur.LinaString(dt.Rows[0]["CEPTELEFON1"]);
+                xSirket.CepTelefon2 = ObjeDonustur.LinaString(dt.Rows[0]["CEPTELEFON2"]);
+                xSirket.Fax = ObjeDonustur.LinaString(dt.Rows[0]["FAX"]);
+                xSirket.EPosta = ObjeDonustur.LinaString(dt.Rows[0]["EPOSTA"]);
+                xSirket.WebAdresi = ObjeDonustur.LinaString(dt.Rows[0]["WEBADRESI"]);
+                xSirket.FaaliyetTipi = ObjeDonustur.LinaString(dt.Rows[0]["FAALIYETTIPI"]);
+                xSirket.FisAylikYillik = ObjeDonustur.LinaInt(dt.Rows[0]["FISAYLIKYILLIK"]);
+                xSirket.YasalMerkezAdresi = ObjeDonustur.LinaString(dt.Rows[0]["YASALMERKEZADRES"]);
+                xSirket.IkametgahAdresi = ObjeDonustur.LinaString(dt.Rows[0]["IKAMETGAHADRES"]);
+                xSirket.FaaliyetTuru = ObjeDonustur.LinaString(dt.Rows[0]["FAALIYETTURU"]);
+                xSirket.MuhasebeBeyanSekli = ObjeDonustur.LinaInt(dt.Rows[0]["MUHASEBEBEYANSEKLI"]);
+                xSirket.Iptal = ObjeDonustur.LinaInt(dt.Rows[0]["IPTAL"]);
+                xSirket.KurulusTarihi = ObjeDonustur.LinaDate(dt.Rows[0]["KURULUSTARIHI"]);
+                xSirket.MeslekOdasi = ObjeDonustur.LinaString(dt.Rows[0]["MESLEKODASI"]);
+                xSirket.MeslekOdasiSicilNo = ObjeDonustur.LinaString(dt.Rows[0]["MESLEKODASISICILNO"]);
+                xSirket.TemsilciAdi = ObjeDonustur.LinaString(dt.Rows[0]["TEMSILCIADI"]);
+                xSirket.TemsilciKimlikNo = ObjeDonustur.LinaLong(dt.Rows[0]["TEMSILCIKIMLIKNO"]);
+                xSirket.TemsilciTelefon = ObjeDonustur.LinaString(dt.Rows[0]["TEMSILCITELEFON"]);
+                xSirket.TemsilciAdresi = ObjeDonustur.LinaString(dt.Rows[0]["TEMSILCIADRESI"]);
+                xSirket.TemsilciFax = ObjeDonustur.LinaString(dt.Rows[0]["TEMSILCIFAX"]);
+                xSirket.TemsilciUnvani = ObjeDonustur.LinaString(dt.Rows[0]["TEMSILCIUNVANI"]);
+                xSirket.CalisilacakFirma = ObjeDonustur.LinaInt(dt.Rows[0]["CALISILACAKFIRMA"]);
+                xSirket.ParaCinsi = ObjeDonustur.LinaString(dt.Rows[0]["PARACINSI"]);
+                xSirket.MuhasebeciFirmaID = ObjeDonustur.LinaLong(dt.Rows[0]["MUHASEBECIFIRMAID"]);
+                xSirket.FirmaCariID = ObjeDonustur.LinaLong(dt.Rows[0]["FIRMACARIID"]);
+                xSirket.OnlineFirmaID = ObjeDonustur.LinaLong(dt.Rows[0]["ONLINEFIRMAID"]);
+                xSirket.OnlineLisansKodu = ObjeDonustur.LinaString(dt.Rows[0]["ONLINELISANSKODU"]);
+                xSirket.OnlineMuhLisansKodu = ObjeDonustur.LinaString(dt.Rows[0]["ONLINEMUHLISANSKODU"]);
+                xSirket.OnlineKullaniciKodu = ObjeDonustur.LinaString(dt.Rows[0]["ONLINEKULLANICIKODU"]);
+                xSirket.OnlineSifre = ObjeDonustur.LinaString(dt.Rows[0]["ONLINESIFRE"]);
+                xSirket.BeyannamesiIsletmeUsulu = ObjeDonustur.LinaInt(dt.Rows[0]["BEYANNAMESIISLETMEUSULU"]);
+                xSirket.Aciklama = ObjeDonustur.LinaString(dt.Rows[0]["ACIKLAMA"]);
+                xSirket.DosyaNo = ObjeDonustur.LinaString(dt.Rows[0]["DOSYANO"]);
+                xSirket.OzelHesapDonemi = ObjeDonustur.LinaInt(dt.Rows[0]["OZELHESAPDONEMI"]);
+                xSirket.ApiKey = ObjeDonustur.LinaString(dt.Rows[0]["APIKEY"]);
+                xSirket.ApiKodu = ObjeDonustur.LinaString(dt.Rows[0]["APIKODU"]);
                 xSirket.KayitVar = true;
             }
             long xVarmi = 0;
             if (nFirmaId > 0)
             {
-                xVarmi = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_FIS_BASLIK WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(nFirmaId)} AND
+                xVarmi = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_FIS_BASLIK WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(nFirmaId)} AND
                                                                     ISLEMYILI={SqlVtIslem.SqlKolonEkle(nIslemYili)}", kurumKod));
             }
             xSirket.FisBasliktaKayitVar = false;
@@ -271,7 +271,7 @@ namespace ValleLio.WS.CIslem
             }
             else
             {
-                xVarmi = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_ISLETME_EVRAKGIRISI WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(nFirmaId)} AND
+                xVarmi = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_ISLETME_EVRAKGIRISI WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(nFirmaId)} AND
                                                                                 ISLEMYILI={SqlVtIslem.SqlKolonEkle(nIslemYili)}", kurumKod));
                 if (xVarmi > 0)
                 {
@@ -281,7 +281,7 @@ namespace ValleLio.WS.CIslem
             long xhvarmi = 0;
             if (nFirmaId > 0)
             {
-                xhvarmi = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT COUNT(*) FROM MUH_TANITIM_PLAN WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(nFirmaId)} AND
+                xhvarmi = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(*) FROM MUH_TANITIM_PLAN WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(nFirmaId)} AND
                                                                     ISLEMYILI={SqlVtIslem.SqlKolonEkle(nIslemYili)}", kurumKod));
             }
             xSirket.HesapPlanindaKayitVar = false;
@@ -294,57 +294,57 @@ namespace ValleLio.WS.CIslem
         public FirmaTanitimiCL Onceki_Kayit(FirmaTanitimiCL pSirket, string kurumKod)
         {
             FirmaTanitimiCL xSirket = new FirmaTanitimiCL();
-            long sonkod = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT MAX(KODU) as sonkod FROM MUH_TANITIM_FIRMA WHERE KODU <{SqlVtIslem.SqlKolonEkle(pSirket.Kodu)}", kurumKod));
+            long sonkod = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT MAX(KODU) as sonkod FROM MUH_TANITIM_FIRMA WHERE KODU <{SqlVtIslem.SqlKolonEkle(pSirket.Kodu)}", kurumKod));
             return KayitOku(pSirket.Id, pSirket.IslemYili, sonkod, kurumKod);
         }
         public FirmaTanitimiCL Sonraki_Kayit(FirmaTanitimiCL pSirket, string kurumKod)
         {
             FirmaTanitimiCL xSirket = new FirmaTanitimiCL();
-            long sonkod = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT MIN(KODU) as sonkod FROM MUH_TANITIM_FIRMA WHERE KODU >{SqlVtIslem.SqlKolonEkle(pSirket.Kodu)}", kurumKod));
+            long sonkod = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT MIN(KODU) as sonkod FROM MUH_TANITIM_FIRMA WHERE KODU >{SqlVtIslem.SqlKolonEkle(pSirket.Kodu)}", kurumKod));
             return KayitOku(pSirket.Id, pSirket.IslemYili, sonkod, kurumKod);
         }
         public FirmaTanitimiCL Son_Kayit(FirmaTanitimiCL pSirket, string kurumKod)
         {
             FirmaTanitimiCL xSirket = new FirmaTanitimiCL();
-            long sonkod = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT MAX(KODU) as sonkod FROM MUH_TANITIM_FIRMA ", kurumKod));
+            long sonkod = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT MAX(KODU) as sonkod FROM MUH_TANITIM_FIRMA ", kurumKod));
             return KayitOku(pSirket.Id, pSirket.IslemYili, sonkod, kurumKod);
         }
         public FirmaTanitimiCL Ilk_Kayit(FirmaTanitimiCL pSirket, string kurumKod)
         {
             FirmaTanitimiCL xSirket = new FirmaTanitimiCL();
-            long sonkod = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT MIN(KODU) as sonkod FROM MUH_TANITIM_FIRMA ", kurumKod));
+            long sonkod = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT MIN(KODU) as sonkod FROM MUH_TANITIM_FIRMA ", kurumKod));
             return KayitOku(pSirket.Id, pSirket.IslemYili, sonkod, kurumKod);
         }
         public bool Iptal(long pFirmaID, string kurumKod)
         {
             bool durum = true;
             bool xdurum = false;
-            if (ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_TANITIM_PLAN WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
+            if (ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_TANITIM_PLAN WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
             {
                 durum = false;
                 return false;
             }
-            if (ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM PER_PERSONEL_TANITIMI WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
+            if (ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM PER_PERSONEL_TANITIMI WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
             {
                 durum = false;
                 return false;
             }
-            if (ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM CARI_KART WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
+            if (ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM CARI_KART WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
             {
                 durum = false;
                 return false;
             }
-            if (ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM STOK_KART WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
+            if (ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM STOK_KART WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
             {
                 durum = false;
                 return false;
             }
-            if (ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM KASA_KART WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
+            if (ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM KASA_KART WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
             {
                 durum = false;
                 return false;
             }
-            if (ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM BANKA_KART WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
+            if (ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM BANKA_KART WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pFirmaID)}", kurumKod)) > 0)
             {
                 durum = false;
                 return false;
@@ -359,34 +359,34 @@ namespace ValleLio.WS.CIslem
         public bool FirmadanHesapPlaniolustur(long pAktarilacakFirmaId, int pAktarilacakIslemYili, long pYeniFirmaId, int pYeniIslemYili, long pKullanici, DateTime? pKayitTarihi, string kurumKod)
         {
             bool xVarmi = false;
-            if (ObjeDonustur.GalvarexInt(VtIslem.ExecuteScalar($@"SELECT COUNT(ISLEMYILI) FROM MUH_TANITIM_PLAN WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pYeniFirmaId)} AND
+            if (ObjeDonustur.LinaInt(VtIslem.ExecuteScalar($@"SELECT COUNT(ISLEMYILI) FROM MUH_TANITIM_PLAN WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pYeniFirmaId)} AND
                                                                         ISLEMYILI={SqlVtIslem.SqlKolonEkle(pYeniIslemYili)}", kurumKod)) == 0)
             {
                 foreach (DataRow drh in VtIslem.ExecuteReader($@"SELECT * FROM MUH_TANITIM_PLAN WHERE FIRMAID ={SqlVtIslem.SqlKolonEkle(pAktarilacakFirmaId)} AND
                                                               ISLEMYILI ={SqlVtIslem.SqlKolonEkle(pAktarilacakIslemYili)}
                            ORDER BY HESAPKODU ", kurumKod).Rows)
                 {
-                    GalvarexIdReturn galvarexIdReturn = new GalvarexIdReturn();
-                    galvarexIdReturn = VtIslem.VtGalvarexId("MUH_TANITIM_PLAN", new GalvarexColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeySabit, new List<GalvarexColumn>() { new GalvarexColumn { ColAd = "FIRMAID", ColValue = pYeniFirmaId }, new GalvarexColumn { ColAd = "HESAPKODU", ColValue = ObjeDonustur.GalvarexString(drh["HESAPKODU"]) }, new GalvarexColumn { ColAd = "ISLEMYILI", ColValue = pYeniIslemYili } }, null, kurumKod);
+                    LinaIdReturn galvarexIdReturn = new LinaIdReturn();
+                    galvarexIdReturn = VtIslem.VtLinaId("MUH_TANITIM_PLAN", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeySabit, new List<LinaColumn>() { new LinaColumn { ColAd = "FIRMAID", ColValue = pYeniFirmaId }, new LinaColumn { ColAd = "HESAPKODU", ColValue = ObjeDonustur.LinaString(drh["HESAPKODU"]) }, new LinaColumn { ColAd = "ISLEMYILI", ColValue = pYeniIslemYili } }, null, kurumKod);
                     long PkValueID = galvarexIdReturn.PkValue;
                     VtIslem.ExecuteNonQuery($@"UPDATE MUH_TANITIM_PLAN SET 
                           FIRMAID ={SqlVtIslem.SqlKolonEkle(pYeniFirmaId)},
                           ISLEMYILI ={SqlVtIslem.SqlKolonEkle(pYeniIslemYili)},
-                          HESAPKODU ={SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["HESAPKODU"]))},
-                          ADI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["ADI"]))},
-                          ISLEMKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["ISLEMKODU"]))},
-                          SEVIYEKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["SEVIYEKODU"]))},
-                          KDVHESAPKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["KDVHESAPKODU"]))},
-                          KDVHESAPKODUID = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexLong(drh["KDVHESAPKODUID"]))},
-                          KDVORANI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexDecimal(drh["KDVORANI"]))},
-                          BORCALACAK = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["BORCALACAK"]))},
-                          KDVHESAPLAMADAOZELDURUM = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["KDVHESAPLAMADAOZELDURUM"]))}, 
-                          ISLETMEHESAPTIPI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["ISLETMEHESAPTIPI"]))},
-                          ISLETMEHESAPOZETIGRUBU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["ISLETMEHESAPOZETIGRUBU"]))}, 
-                          BEYANNAMEADI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["BEYANNAMEADI"]))},  
-                          PARACINSI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["PARACINSI"]))},
-                          BEYANNAMEDEGOSTERME= {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["BEYANNAMEDEGOSTERME"]))}, 
-                          HESAPTURU= {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["HESAPTURU"]))}, 
+                          HESAPKODU ={SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["HESAPKODU"]))},
+                          ADI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["ADI"]))},
+                          ISLEMKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["ISLEMKODU"]))},
+                          SEVIYEKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["SEVIYEKODU"]))},
+                          KDVHESAPKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["KDVHESAPKODU"]))},
+                          KDVHESAPKODUID = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaLong(drh["KDVHESAPKODUID"]))},
+                          KDVORANI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaDecimal(drh["KDVORANI"]))},
+                          BORCALACAK = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["BORCALACAK"]))},
+                          KDVHESAPLAMADAOZELDURUM = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["KDVHESAPLAMADAOZELDURUM"]))}, 
+                          ISLETMEHESAPTIPI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["ISLETMEHESAPTIPI"]))},
+                          ISLETMEHESAPOZETIGRUBU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["ISLETMEHESAPOZETIGRUBU"]))}, 
+                          BEYANNAMEADI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["BEYANNAMEADI"]))},  
+                          PARACINSI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["PARACINSI"]))},
+                          BEYANNAMEDEGOSTERME= {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["BEYANNAMEDEGOSTERME"]))}, 
+                          HESAPTURU= {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["HESAPTURU"]))}, 
                           ILKKAYITKULLANICIID = {SqlVtIslem.SqlKolonEkle(pKullanici)}, 
                           ILKKAYITTARIHI = {SqlVtIslem.SqlKolonEkle(pKayitTarihi)}
                          WHERE ID = {SqlVtIslem.SqlKolonEkle(PkValueID)}", kurumKod);
@@ -400,14 +400,14 @@ namespace ValleLio.WS.CIslem
                            ORDER BY KDVHESAPKODU ", kurumKod).Rows)
                 {
                     long xkdvhesapid = 0;
-                    xkdvhesapid = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar($@"SELECT ID 
+                    xkdvhesapid = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT ID 
                              FROM MUH_TANITIM_PLAN 
-                             WHERE HESAPKODU={SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["KDVHESAPKODU"]))} AND
+                             WHERE HESAPKODU={SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["KDVHESAPKODU"]))} AND
                                    FIRMAID ={SqlVtIslem.SqlKolonEkle(pYeniFirmaId)} AND
                                    ISLEMYILI ={SqlVtIslem.SqlKolonEkle(pYeniIslemYili)}", kurumKod));
                     VtIslem.ExecuteNonQuery($@"UPDATE MUH_TANITIM_PLAN SET 
                           KDVHESAPKODUID = {SqlVtIslem.SqlKolonEkle(xkdvhesapid)}
-                         WHERE KDVHESAPKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["KDVHESAPKODU"]))} AND
+                         WHERE KDVHESAPKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["KDVHESAPKODU"]))} AND
                                FIRMAID ={SqlVtIslem.SqlKolonEkle(pYeniFirmaId)} AND
                                ISLEMYILI ={SqlVtIslem.SqlKolonEkle(pYeniIslemYili)}", kurumKod);
                 }
@@ -427,29 +427,29 @@ namespace ValleLio.WS.CIslem
             xyuvhesapid = 0;
             foreach (DataRow dr1 in dtkdv.Rows)
             {
-                GalvarexIdReturn galvarexIdReturn = new GalvarexIdReturn();
-                galvarexIdReturn = VtIslem.VtGalvarexId("MUH_TANITIM_KDVVIRMAN", new GalvarexColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyArttir, new List<GalvarexColumn>() { new GalvarexColumn { ColAd = "FIRMAID", ColValue = SqlVtIslem.SqlKolonEkle(pYeniFirmaId) }, new GalvarexColumn { ColAd = "ISLEMYILI", ColValue = SqlVtIslem.SqlKolonEkle(pYeniIslemYili) } }, null, "");
+                LinaIdReturn galvarexIdReturn = new LinaIdReturn();
+                galvarexIdReturn = VtIslem.VtLinaId("MUH_TANITIM_KDVVIRMAN", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyArttir, new List<LinaColumn>() { new LinaColumn { ColAd = "FIRMAID", ColValue = SqlVtIslem.SqlKolonEkle(pYeniFirmaId) }, new LinaColumn { ColAd = "ISLEMYILI", ColValue = SqlVtIslem.SqlKolonEkle(pYeniIslemYili) } }, null, kurumKod);
                 long _Id = galvarexIdReturn.PkValue;
                 HesapPlaniTanitimiCL jss = new HesapPlaniTanitimiCL();
                 HesapPlaniTanitimiCL hspltnm = new HesapPlaniTanitimiCL();
-                if (ObjeDonustur.GalvarexLong(dr1["DEVREDENKDVHESAPKODUID"]) > 0)
+                if (ObjeDonustur.LinaLong(dr1["DEVREDENKDVHESAPKODUID"]) > 0)
                 {
-                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.GalvarexLong(dr1["DEVREDENKDVHESAPKODUID"]), kurumKod);
+                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.LinaLong(dr1["DEVREDENKDVHESAPKODUID"]), kurumKod);
                     xdevredenkdvhesapkodu = new HesapPlaniTanitimiCI().KayitOku(pYeniFirmaId, pYeniIslemYili, jss.HesapKodu, 1, kurumKod).Id;
                 }
-                if (ObjeDonustur.GalvarexLong(dr1["ODENECEKKDVHESAPKODUID"]) > 0)
+                if (ObjeDonustur.LinaLong(dr1["ODENECEKKDVHESAPKODUID"]) > 0)
                 {
-                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.GalvarexLong(dr1["ODENECEKKDVHESAPKODUID"]), kurumKod);
+                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.LinaLong(dr1["ODENECEKKDVHESAPKODUID"]), kurumKod);
                     xodenecekkdvhesapid = new HesapPlaniTanitimiCI().KayitOku(pYeniFirmaId, pYeniIslemYili, jss.HesapKodu, 1, kurumKod).Id;
                 }
-                if (ObjeDonustur.GalvarexLong(dr1["DEVREDENYUVKDVHESAPKODUID"]) > 0)
+                if (ObjeDonustur.LinaLong(dr1["DEVREDENYUVKDVHESAPKODUID"]) > 0)
                 {
-                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.GalvarexLong(dr1["DEVREDENYUVKDVHESAPKODUID"]), kurumKod);
+                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.LinaLong(dr1["DEVREDENYUVKDVHESAPKODUID"]), kurumKod);
                     xdevreyduvkdvhesapkodu = new HesapPlaniTanitimiCI().KayitOku(pYeniFirmaId, pYeniIslemYili, jss.HesapKodu, 1, kurumKod).Id;
                 }
-                if (ObjeDonustur.GalvarexLong(dr1["ODENECEKYUVKDVHESAPKODUID"]) > 0)
+                if (ObjeDonustur.LinaLong(dr1["ODENECEKYUVKDVHESAPKODUID"]) > 0)
                 {
-                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.GalvarexLong(dr1["ODENECEKYUVKDVHESAPKODUID"]), kurumKod);
+                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.LinaLong(dr1["ODENECEKYUVKDVHESAPKODUID"]), kurumKod);
                     xodenecekyuvkdvhesapkodu = new HesapPlaniTanitimiCI().KayitOku(pYeniFirmaId, pYeniIslemYili, jss.HesapKodu, 1, kurumKod).Id;
                 }
                 VtIslem.ExecuteNonQuery($@"UPDATE MUH_TANITIM_KDVVIRMAN SET 
@@ -457,32 +457,32 @@ namespace ValleLio.WS.CIslem
                           ODENECEKKDVHESAPKODUID = {SqlVtIslem.SqlKolonEkle(xodenecekkdvhesapid)},
                           DEVREDENYUVKDVHESAPKODUID = {SqlVtIslem.SqlKolonEkle(xdevreyduvkdvhesapkodu)},
                           ODENECEKYUVKDVHESAPKODUID = {SqlVtIslem.SqlKolonEkle(xodenecekyuvkdvhesapkodu)},
-                          BEYANNAMETIPI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(dr1["BEYANNAMETIPI"]))}, 
+                          BEYANNAMETIPI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(dr1["BEYANNAMETIPI"]))}, 
                           ILKKAYITKULLANICIID = {SqlVtIslem.SqlKolonEkle(pKullanici)}, 
                           ILKKAYITTARIHI = {SqlVtIslem.SqlKolonEkle(pKayitTarihi)}
-                         WHERE ID = {SqlVtIslem.SqlKolonEkle(_Id)}", "");
+                         WHERE ID = {SqlVtIslem.SqlKolonEkle(_Id)}", kurumKod);
             }
             foreach (DataRow drh in VtIslem.ExecuteReader($@"SELECT * FROM MUH_TANITIM_KDVBEYANNAMESI WHERE FIRMAID ={SqlVtIslem.SqlKolonEkle(pAktarilacakFirmaId)} AND
                                                                     ISLEMYILI ={SqlVtIslem.SqlKolonEkle(pAktarilacakIslemYili)}
                            ORDER BY TIP ", kurumKod).Rows)
             {
-                if (ObjeDonustur.GalvarexInt(drh["TIP"]) > 0 & ObjeDonustur.GalvarexLong(drh["HESAPKODUID"]) > 0)
+                if (ObjeDonustur.LinaInt(drh["TIP"]) > 0 & ObjeDonustur.LinaLong(drh["HESAPKODUID"]) > 0)
                 {
-                    GalvarexIdReturn galvarexIdReturn = new GalvarexIdReturn();
-                    galvarexIdReturn = VtIslem.VtGalvarexId("MUH_TANITIM_KDVBEYANNAMESI", new GalvarexColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyYok, null, new List<GalvarexColumn>() { new GalvarexColumn { ColAd = "FIRMAID", ColValue = SqlVtIslem.SqlKolonEkle(pYeniFirmaId) }, new GalvarexColumn { ColAd = "ISLEMYILI", ColValue = SqlVtIslem.SqlKolonEkle(pYeniIslemYili) }, new GalvarexColumn { ColAd = "TIP", ColValue = ObjeDonustur.GalvarexInt(drh["TIP"]) } }, "");
+                    LinaIdReturn galvarexIdReturn = new LinaIdReturn();
+                    galvarexIdReturn = VtIslem.VtLinaId("MUH_TANITIM_KDVBEYANNAMESI", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyYok, null, new List<LinaColumn>() { new LinaColumn { ColAd = "FIRMAID", ColValue = SqlVtIslem.SqlKolonEkle(pYeniFirmaId) }, new LinaColumn { ColAd = "ISLEMYILI", ColValue = SqlVtIslem.SqlKolonEkle(pYeniIslemYili) }, new LinaColumn { ColAd = "TIP", ColValue = ObjeDonustur.LinaInt(drh["TIP"]) } }, kurumKod);
                     long PkValueID = galvarexIdReturn.PkValue;
 
                     HesapPlaniTanitimiCL jss = new HesapPlaniTanitimiCL();
                     HesapPlaniTanitimiCL hspltnm = new HesapPlaniTanitimiCL();
-                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.GalvarexLong(drh["HESAPKODUID"]), kurumKod);
+                    jss = new HesapPlaniTanitimiCI().IdOku(ObjeDonustur.LinaLong(drh["HESAPKODUID"]), kurumKod);
                     xyuvhesapid = new HesapPlaniTanitimiCI().KayitOku(pYeniFirmaId, pYeniIslemYili, jss.HesapKodu, 1, kurumKod).Id;
 
                     VtIslem.ExecuteNonQuery($@"UPDATE MUH_TANITIM_KDVBEYANNAMESI SET 
                                               HESAPKODUID = {SqlVtIslem.SqlKolonEkle(xyuvhesapid)},
-                                              ACIKLAMA = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["ACIKLAMA"]))}, 
+                                              ACIKLAMA = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["ACIKLAMA"]))}, 
                                               ILKKAYITKULLANICIID = {SqlVtIslem.SqlKolonEkle(pKullanici)}, 
                                               ILKKAYITTARIHI = {SqlVtIslem.SqlKolonEkle(pKayitTarihi)}
-                                             WHERE ID ={SqlVtIslem.SqlKolonEkle(PkValueID)}", "");
+                                             WHERE ID ={SqlVtIslem.SqlKolonEkle(PkValueID)}", kurumKod);
                 }
             }
             return xVarmi;
@@ -495,10 +495,10 @@ namespace ValleLio.WS.CIslem
 
             string sorgu = $@"SELECT COUNT(ISLEMYILI) FROM MUH_TANITIM_PLAN WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(pAktarilacakFirmaId)} AND
                                                                         ISLEMYILI={SqlVtIslem.SqlKolonEkle(pAktarilacakIslemYili)}";
-            if (ObjeDonustur.GalvarexInt(VtIslem.ExecuteScalar(sorgu, kurumKod)) == 0)
+            if (ObjeDonustur.LinaInt(VtIslem.ExecuteScalar(sorgu, kurumKod)) == 0)
             {
                 sorgu = $@"SELECT PARACINSI FROM MUH_TANITIM_FIRMA WHERE ID={SqlVtIslem.SqlKolonEkle(pAktarilacakFirmaId)}";
-                string paracinsi = ObjeDonustur.GalvarexString(VtIslem.ExecuteScalar(sorgu, kurumKod));
+                string paracinsi = ObjeDonustur.LinaString(VtIslem.ExecuteScalar(sorgu, kurumKod));
                 sorgu = $@"SELECT * 
                          FROM MUH_TANITIM_PLAN 
                          WHERE TIP={SqlVtIslem.SqlKolonEkle(pTip)}";
@@ -521,29 +521,29 @@ namespace ValleLio.WS.CIslem
                 sorgu += " ORDER BY HESAPKODU";
                 foreach (DataRow drh in VtIslem.ExecuteReader(sorgu, "YONETICI").Rows)
                 {
-                    if (ObjeDonustur.GalvarexString(drh["PARACINSI"]) != paracinsi)
+                    if (ObjeDonustur.LinaString(drh["PARACINSI"]) != paracinsi)
                     {
                         drh["PARACINSI"] = paracinsi;
                     }
-                    GalvarexIdReturn galvarexIdReturn = new GalvarexIdReturn();
-                    galvarexIdReturn = VtIslem.VtGalvarexId("MUH_TANITIM_PLAN", new GalvarexColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeySabit, new List<GalvarexColumn>() { new GalvarexColumn { ColAd = "FIRMAID", ColValue = pAktarilacakFirmaId }, new GalvarexColumn { ColAd = "HESAPKODU", ColValue = ObjeDonustur.GalvarexString(drh["HESAPKODU"]) }, new GalvarexColumn { ColAd = "ISLEMYILI", ColValue = pAktarilacakIslemYili } }, null, kurumKod);
+                    LinaIdReturn galvarexIdReturn = new LinaIdReturn();
+                    galvarexIdReturn = VtIslem.VtLinaId("MUH_TANITIM_PLAN", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeySabit, new List<LinaColumn>() { new LinaColumn { ColAd = "FIRMAID", ColValue = pAktarilacakFirmaId }, new LinaColumn { ColAd = "HESAPKODU", ColValue = ObjeDonustur.LinaString(drh["HESAPKODU"]) }, new LinaColumn { ColAd = "ISLEMYILI", ColValue = pAktarilacakIslemYili } }, null, kurumKod);
                     long PkValueID = galvarexIdReturn.PkValue;
                     sorgu = $@"UPDATE MUH_TANITIM_PLAN SET 
                               FIRMAID ={SqlVtIslem.SqlKolonEkle(pAktarilacakFirmaId)},
                               ISLEMYILI ={SqlVtIslem.SqlKolonEkle(pAktarilacakIslemYili)},
-                              HESAPKODU ={SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["HESAPKODU"]))},
-                              ADI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["ADI"]))},
-                              ISLEMKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["ISLEMKODU"]))},
-                              SEVIYEKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["SEVIYEKODU"]))},
-                              KDVHESAPKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["KDVHESAPKODU"]))},
-                              KDVHESAPKODUID = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexLong(drh["KDVHESAPKODUID"]))},
-                              KDVORANI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexDecimal(drh["KDVORANI"]))},
-                              BORCALACAK = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["BORCALACAK"]))},
-                              KDVHESAPLAMADAOZELDURUM = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["KDVHESAPLAMADAOZELDURUM"]))}, 
-                              ISLETMEHESAPTIPI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["ISLETMEHESAPTIPI"]))},
-                              ISLETMEHESAPOZETIGRUBU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexInt(drh["ISLETMEHESAPOZETIGRUBU"]))}, 
-                              BEYANNAMEADI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["BEYANNAMEADI"]))},   
-                              PARACINSI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["PARACINSI"]))},  
+                              HESAPKODU ={SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["HESAPKODU"]))},
+                              ADI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["ADI"]))},
+                              ISLEMKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["ISLEMKODU"]))},
+                              SEVIYEKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["SEVIYEKODU"]))},
+                              KDVHESAPKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["KDVHESAPKODU"]))},
+                              KDVHESAPKODUID = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaLong(drh["KDVHESAPKODUID"]))},
+                              KDVORANI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaDecimal(drh["KDVORANI"]))},
+                              BORCALACAK = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["BORCALACAK"]))},
+                              KDVHESAPLAMADAOZELDURUM = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["KDVHESAPLAMADAOZELDURUM"]))}, 
+                              ISLETMEHESAPTIPI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["ISLETMEHESAPTIPI"]))},
+                              ISLETMEHESAPOZETIGRUBU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(drh["ISLETMEHESAPOZETIGRUBU"]))}, 
+                              BEYANNAMEADI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["BEYANNAMEADI"]))},   
+                              PARACINSI = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["PARACINSI"]))},  
                               ILKKAYITKULLANICIID = {SqlVtIslem.SqlKolonEkle(pKullanici)}, 
                               ILKKAYITTARIHI = {SqlVtIslem.SqlKolonEkle(pKayitTarihi)}
                              WHERE ID = {SqlVtIslem.SqlKolonEkle(PkValueID)}";
@@ -561,13 +561,13 @@ namespace ValleLio.WS.CIslem
                     long xkdvhesapid = 0;
                     sorgu = $@"SELECT ID 
                              FROM MUH_TANITIM_PLAN 
-                             WHERE HESAPKODU={SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["KDVHESAPKODU"]))} AND
+                             WHERE HESAPKODU={SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["KDVHESAPKODU"]))} AND
                                    FIRMAID ={SqlVtIslem.SqlKolonEkle(pAktarilacakFirmaId)} AND
                                    ISLEMYILI ={SqlVtIslem.SqlKolonEkle(pAktarilacakIslemYili)}";
-                    xkdvhesapid = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar(sorgu, kurumKod));
+                    xkdvhesapid = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar(sorgu, kurumKod));
                     sorgu = $@"UPDATE MUH_TANITIM_PLAN SET 
                           KDVHESAPKODUID = {SqlVtIslem.SqlKolonEkle(xkdvhesapid)}
-                         WHERE KDVHESAPKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexString(drh["KDVHESAPKODU"]))} AND
+                         WHERE KDVHESAPKODU = {SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaString(drh["KDVHESAPKODU"]))} AND
                                FIRMAID ={SqlVtIslem.SqlKolonEkle(pAktarilacakFirmaId)} AND
                                ISLEMYILI ={SqlVtIslem.SqlKolonEkle(pAktarilacakIslemYili)}";
                     VtIslem.ExecuteNonQuery(sorgu, kurumKod);
@@ -612,17 +612,17 @@ namespace ValleLio.WS.CIslem
                             MUSAVIRADI, ISYERIUNVANI, ADRESI, TELEFON
                      FROM MUH_GENELPARAM WHERE ID=1", kurumKod).Rows)
             {
-                VknKullaniciKodu = ObjeDonustur.GalvarexString(dr["VKNKULLANICIKODU"]);
-                VknSifre = ObjeDonustur.GalvarexString(dr["VKNSIFRE"]);
-                Sigortasicilno = ObjeDonustur.GalvarexString(dr["SIGORTASICILNO"]);
-                Ihtiyatsicilno = ObjeDonustur.GalvarexString(dr["IHTIYATSICILNO"]);
-                Vergino = ObjeDonustur.GalvarexString(dr["VERGINO"]);
-                Mobiltelefon = ObjeDonustur.GalvarexString(dr["MOBILTELEFON"]);
-                Mailadresi = ObjeDonustur.GalvarexString(dr["MAILADRESI"]);
-                temsiladi = ObjeDonustur.GalvarexString(dr["MUSAVIRADI"]);
-                temsilisyeri = ObjeDonustur.GalvarexString(dr["ISYERIUNVANI"]);
-                temsiladres = ObjeDonustur.GalvarexString(dr["ADRESI"]);
-                temsiltel = ObjeDonustur.GalvarexString(dr["TELEFON"]);
+                VknKullaniciKodu = ObjeDonustur.LinaString(dr["VKNKULLANICIKODU"]);
+                VknSifre = ObjeDonustur.LinaString(dr["VKNSIFRE"]);
+                Sigortasicilno = ObjeDonustur.LinaString(dr["SIGORTASICILNO"]);
+                Ihtiyatsicilno = ObjeDonustur.LinaString(dr["IHTIYATSICILNO"]);
+                Vergino = ObjeDonustur.LinaString(dr["VERGINO"]);
+                Mobiltelefon = ObjeDonustur.LinaString(dr["MOBILTELEFON"]);
+                Mailadresi = ObjeDonustur.LinaString(dr["MAILADRESI"]);
+                temsiladi = ObjeDonustur.LinaString(dr["MUSAVIRADI"]);
+                temsilisyeri = ObjeDonustur.LinaString(dr["ISYERIUNVANI"]);
+                temsiladres = ObjeDonustur.LinaString(dr["ADRESI"]);
+                temsiltel = ObjeDonustur.LinaString(dr["TELEFON"]);
             }
             if (pTumFirmalardaTamYetkili == 1)
             {
@@ -649,27 +649,27 @@ namespace ValleLio.WS.CIslem
                     dr["MUHASIPVERGIKIMLIKNO"] = Vergino;
                     dr["MUHASIPMOBILTELEFON"] = Mobiltelefon;
                     dr["MUHASIPMAILADRESI"] = Mailadresi;
-                    if (ObjeDonustur.GalvarexLong(dr["ID"]) == SeciliFirmaId)
+                    if (ObjeDonustur.LinaLong(dr["ID"]) == SeciliFirmaId)
                     {
                         dr["SECILIFIRMAID"] = SeciliFirmaId;
                     }
-                    if (ObjeDonustur.GalvarexLong(dr["ID"]) == SeciliFirmaId)
+                    if (ObjeDonustur.LinaLong(dr["ID"]) == SeciliFirmaId)
                     {
                         dr["SECILIFIRMAID"] = SeciliFirmaId;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCIADI"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCIADI"]) == "")
                     {
                         dr["TEMSILCIADI"] = temsiladi;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCIUNVANI"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCIUNVANI"]) == "")
                     {
                         dr["TEMSILCIUNVANI"] = temsilisyeri;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCIADRESI"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCIADRESI"]) == "")
                     {
                         dr["TEMSILCIADRESI"] = temsiladres;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCITELEFON"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCITELEFON"]) == "")
                     {
                         dr["TEMSILCITELEFON"] = temsiltel;
                         if (temsiltel == "")
@@ -677,16 +677,17 @@ namespace ValleLio.WS.CIslem
                             dr["TEMSILCITELEFON"] = Mobiltelefon;
                         }
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCITELEFON"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCITELEFON"]) == "")
                     {
                         dr["TEMSILCITELEFON"] = temsiltel;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCITELEFON"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCITELEFON"]) == "")
                     {
                         dr["TEMSILCITELEFON"] = temsiltel;
                     }
 
                 }
+                dt.TableName = "FIRMALISTESI";
                 return dt;
             }
             DataTable dt1 = VtIslem.ExecuteReader($@"SELECT FIRMAID FROM KUL_DIGER_YETKI WHERE KULLANICIID={SqlVtIslem.SqlKolonEkle(pKullaniciID)}", kurumKod);
@@ -696,11 +697,11 @@ namespace ValleLio.WS.CIslem
                 i++;
                 if (i > 1)
                 {
-                    pFirmalar = (pFirmalar + "," + ObjeDonustur.GalvarexString(dr["FIRMAID"]));
+                    pFirmalar = (pFirmalar + "," + ObjeDonustur.LinaString(dr["FIRMAID"]));
                 }
                 else
                 {
-                    pFirmalar = ObjeDonustur.GalvarexString(dr["FIRMAID"]);
+                    pFirmalar = ObjeDonustur.LinaString(dr["FIRMAID"]);
                 }
             }
             if (pFirmalar != "")
@@ -722,12 +723,13 @@ namespace ValleLio.WS.CIslem
                     dr["VKNSIFRE"] = VknSifre;
                     dr["MUHASIPISYERISIGORTASICILNO"] = Sigortasicilno;
                     dr["MUHASIPISYERIIHTIYATSICILNO"] = Ihtiyatsicilno;
-                    if (ObjeDonustur.GalvarexLong(dr["ID"]) == SeciliFirmaId)
+                    if (ObjeDonustur.LinaLong(dr["ID"]) == SeciliFirmaId)
                     {
                         dr["SECILIFIRMAID"] = SeciliFirmaId;
                     }
                 }
             }
+            dt.TableName = "FIRMALISTESI";
             return dt;
         }
         public DataTable TumListe(string pAdi, long SeciliFirmaId, int pTumFirmalardaTamYetkili, long pKullaniciID, string kurumKod)
@@ -752,19 +754,19 @@ namespace ValleLio.WS.CIslem
                             MUSAVIRADI, ISYERIUNVANI, ADRESI, TELEFON
                      FROM MUH_GENELPARAM WHERE ID=1", kurumKod).Rows)
             {
-                detaylisirala = ObjeDonustur.GalvarexInt(dr["FISDETAYSIRALAMASEKLI"]);
-                borcalacakuyarisi = ObjeDonustur.GalvarexInt(dr["FISBORCALACAKUYARISIVERMESIN"]);
-                VknKullaniciKodu = ObjeDonustur.GalvarexString(dr["VKNKULLANICIKODU"]);
-                VknSifre = ObjeDonustur.GalvarexString(dr["VKNSIFRE"]);
-                Sigortasicilno = ObjeDonustur.GalvarexString(dr["SIGORTASICILNO"]);
-                Ihtiyatsicilno = ObjeDonustur.GalvarexString(dr["IHTIYATSICILNO"]);
-                Vergino = ObjeDonustur.GalvarexString(dr["VERGINO"]);
-                Mobiltelefon = ObjeDonustur.GalvarexString(dr["MOBILTELEFON"]);
-                Mailadresi = ObjeDonustur.GalvarexString(dr["MAILADRESI"]);
-                temsilci = ObjeDonustur.GalvarexString(dr["MUSAVIRADI"]);
-                temsilisyeri = ObjeDonustur.GalvarexString(dr["ISYERIUNVANI"]);
-                temsiladres = ObjeDonustur.GalvarexString(dr["ADRESI"]);
-                temsiltel = ObjeDonustur.GalvarexString(dr["TELEFON"]);
+                detaylisirala = ObjeDonustur.LinaInt(dr["FISDETAYSIRALAMASEKLI"]);
+                borcalacakuyarisi = ObjeDonustur.LinaInt(dr["FISBORCALACAKUYARISIVERMESIN"]);
+                VknKullaniciKodu = ObjeDonustur.LinaString(dr["VKNKULLANICIKODU"]);
+                VknSifre = ObjeDonustur.LinaString(dr["VKNSIFRE"]);
+                Sigortasicilno = ObjeDonustur.LinaString(dr["SIGORTASICILNO"]);
+                Ihtiyatsicilno = ObjeDonustur.LinaString(dr["IHTIYATSICILNO"]);
+                Vergino = ObjeDonustur.LinaString(dr["VERGINO"]);
+                Mobiltelefon = ObjeDonustur.LinaString(dr["MOBILTELEFON"]);
+                Mailadresi = ObjeDonustur.LinaString(dr["MAILADRESI"]);
+                temsilci = ObjeDonustur.LinaString(dr["MUSAVIRADI"]);
+                temsilisyeri = ObjeDonustur.LinaString(dr["ISYERIUNVANI"]);
+                temsiladres = ObjeDonustur.LinaString(dr["ADRESI"]);
+                temsiltel = ObjeDonustur.LinaString(dr["TELEFON"]);
             }
             if (pTumFirmalardaTamYetkili == 1)
             {
@@ -800,23 +802,23 @@ namespace ValleLio.WS.CIslem
                     dr["MUHASIPVERGIKIMLIKNO"] = Vergino;
                     dr["MUHASIPMOBILTELEFON"] = Mobiltelefon;
                     dr["MUHASIPMAILADRESI"] = Mailadresi;
-                    if (ObjeDonustur.GalvarexLong(dr["ID"]) == SeciliFirmaId)
+                    if (ObjeDonustur.LinaLong(dr["ID"]) == SeciliFirmaId)
                     {
                         dr["SECILIFIRMAID"] = SeciliFirmaId;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCIADI"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCIADI"]) == "")
                     {
                         dr["TEMSILCIADI"] = temsilci;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCIUNVANI"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCIUNVANI"]) == "")
                     {
                         dr["TEMSILCIUNVANI"] = temsilisyeri;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCIADRESI"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCIADRESI"]) == "")
                     {
                         dr["TEMSILCIADRESI"] = temsiladres;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCITELEFON"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCITELEFON"]) == "")
                     {
                         dr["TEMSILCITELEFON"] = temsiltel;
                         if (temsiltel == "")
@@ -824,18 +826,18 @@ namespace ValleLio.WS.CIslem
                             dr["TEMSILCITELEFON"] = Mobiltelefon;
                         }
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCITELEFON"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCITELEFON"]) == "")
                     {
                         dr["TEMSILCITELEFON"] = temsiltel;
                     }
-                    if (ObjeDonustur.GalvarexString(dr["TEMSILCITELEFON"]) == "")
+                    if (ObjeDonustur.LinaString(dr["TEMSILCITELEFON"]) == "")
                     {
                         dr["TEMSILCITELEFON"] = temsiltel;
                     }
 
                     string sorg = $@"SELECT ADI, SOYADI, DIREKTORSEKRETER, KIMLIK, TCKIMLIK, PASAPORT, EVADRESI
                                 FROM PER_PERSONEL_TANITIMI 
-                                WHERE FIRMAID ={SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexLong(dr["ID"]))} AND
+                                WHERE FIRMAID ={SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaLong(dr["ID"]))} AND
                                       ISAYRILISTARIHI IS NULL AND IMZAYETKILISI=1";
                     DataTable dtp = null;
                     dtp = VtIslem.ExecuteReader(sorg, kurumKod);
@@ -846,7 +848,7 @@ namespace ValleLio.WS.CIslem
                         dr["DIREKTORTCKIMLIK"] = dtp.Rows[0]["TCKIMLIK"];
                         dr["DIREKTORPASAPORTNO"] = dtp.Rows[0]["PASAPORT"];
                         dr["DIREKTOREVADRESI"] = dtp.Rows[0]["EVADRESI"];
-                        direktorsekreter = ObjeDonustur.GalvarexInt(dtp.Rows[0]["DIREKTORSEKRETER"]);
+                        direktorsekreter = ObjeDonustur.LinaInt(dtp.Rows[0]["DIREKTORSEKRETER"]);
                         if (direktorsekreter == 1 | direktorsekreter > 3)
                         {
                             dr["DIREKTORSEKRETER"] = "DİREKTÖR";
@@ -870,6 +872,7 @@ namespace ValleLio.WS.CIslem
                         break;
                     }
                 }
+                dt.TableName = "FIRMALISTESI";
                 return dt;
             }
 
@@ -880,11 +883,11 @@ namespace ValleLio.WS.CIslem
                 i++;
                 if (i > 1)
                 {
-                    pFirmalar = (pFirmalar + "," + ObjeDonustur.GalvarexString(dr["FIRMAID"]));
+                    pFirmalar = (pFirmalar + "," + ObjeDonustur.LinaString(dr["FIRMAID"]));
                 }
                 else
                 {
-                    pFirmalar = ObjeDonustur.GalvarexString(dr["FIRMAID"]);
+                    pFirmalar = ObjeDonustur.LinaString(dr["FIRMAID"]);
                 }
             }
             if (pFirmalar != "")
@@ -922,13 +925,13 @@ namespace ValleLio.WS.CIslem
                     dr["MUHASIPVERGIKIMLIKNO"] = Vergino;
                     dr["MUHASIPMOBILTELEFON"] = Mobiltelefon;
                     dr["MUHASIPMAILADRESI"] = Mailadresi;
-                    if (ObjeDonustur.GalvarexLong(dr["ID"]) == SeciliFirmaId)
+                    if (ObjeDonustur.LinaLong(dr["ID"]) == SeciliFirmaId)
                     {
                         dr["SECILIFIRMAID"] = SeciliFirmaId;
                     }
                     string sorgusu = $@"SELECT ADI, SOYADI, DIREKTORSEKRETER, KIMLIK, TCKIMLIK, PASAPORT, EVADRESI
                                 FROM PER_PERSONEL_TANITIMI 
-                                WHERE FIRMAID ={SqlVtIslem.SqlKolonEkle(ObjeDonustur.GalvarexLong(dr["ID"]))} AND
+                                WHERE FIRMAID ={SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaLong(dr["ID"]))} AND
                                       ISAYRILISTARIHI IS NULL AND IMZAYETKILISI=1";
                     DataTable dtp = null;
                     dtp = VtIslem.ExecuteReader(sorgusu, kurumKod);
@@ -939,7 +942,7 @@ namespace ValleLio.WS.CIslem
                         dr["DIREKTORTCKIMLIK"] = dtp.Rows[0]["TCKIMLIK"];
                         dr["DIREKTORPASAPORTNO"] = dtp.Rows[0]["PASAPORT"];
                         dr["DIREKTOREVADRESI"] = dtp.Rows[0]["EVADRESI"];
-                        direktorsekreter = ObjeDonustur.GalvarexInt(dtp.Rows[0]["DIREKTORSEKRETER"]);
+                        direktorsekreter = ObjeDonustur.LinaInt(dtp.Rows[0]["DIREKTORSEKRETER"]);
                         if (direktorsekreter == 1 | direktorsekreter > 3)
                         {
                             dr["DIREKTORSEKRETER"] = "DİREKTÖR";
@@ -965,6 +968,7 @@ namespace ValleLio.WS.CIslem
 
                 }
             }
+            dt.TableName = "FIRMALISTESI";
             return dt;
         }
         public DataTable MuhasebeBeyanSekli_FirmaListesi(int pMuhasebeBeyanSekli, int pIslemYili, string kurumKod)
@@ -993,6 +997,7 @@ namespace ValleLio.WS.CIslem
                 dr["ISLEMYILI"] = pIslemYili;
                 dr["SEC"] = 0;
             }
+            dt.TableName = "MUH_TANITIM_FIRMA";
             return dt;
         }
         public DataTable FirmaCariListesi(long pFirmaId, string kurumKod)

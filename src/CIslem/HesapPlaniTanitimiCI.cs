@@ -85,7 +85,7 @@ namespace ValleLio.WS.CIslem
             else
             {
                 LinaIdReturn lReturn = new LinaIdReturn();
-                lKayitYokIse = VtIslem.VtLinaId("MUH_TANITIM_PLAN", new LinaColumn { ColAd = "ID", ColValue = 0 }, LinaIdIslemTuru.IdArttirKeySabit, new List<LinaColumn>()
+                lKayitYokIse = VtIslem.VtLinaId("MUH_TANITIM_PLAN", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeySabit, new List<LinaColumn>()
                 {
                 new LinaColumn{ ColAd = "FIRMAID", ColValue = pHesapKodu.FirmaId},
                 new LinaColumn{ ColAd = "HESAPKODU", ColValue = pHesapKodu.HesapKodu},
@@ -807,6 +807,7 @@ namespace ValleLio.WS.CIslem
                      "                     FROM V_HESAPPLANI H\r\n" +
                      "                     WHERE H.FIRMAID =" + pFirmaId.SqlKolonEkle() + " AND\r\n" +
                      "                           H.ISLEMYILI =" + pIslemYili.SqlKolonEkle(), kurumKod);
+            datTablo.TableName = "HESAPPLANI";
             return datTablo;
         }
     }

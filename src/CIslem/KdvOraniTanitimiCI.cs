@@ -40,7 +40,7 @@ namespace ValleLio.WS.CIslem
                 // and the row can briefly exist without its rate fields.
                 Int64 pLinaId = VtIslem.VtLinaId("MUH_TANITIM_KDVORANI",
                 new LinaColumn { ColAd = "ID", ColValue = 0 },
-                LinaIdIslemTuru.IdArttirKeyArttir,
+                GalvarexIdIslemTuru.IdArttirKeyArttir,
                 new List<LinaColumn>
                 {
                     new LinaColumn{ColAd = "KODU",ColValue=(object)pKdv.Kodu}
@@ -133,12 +133,16 @@ namespace ValleLio.WS.CIslem
         }
         public DataTable Liste(string kurumKod)
         {
-            return VtIslem.ExecuteReader("SELECT * FROM MUH_TANITIM_KDVORANI ORDER BY KODU", kurumKod);
+            DataTable dt = VtIslem.ExecuteReader("SELECT * FROM MUH_TANITIM_KDVORANI ORDER BY KODU", kurumKod);
+            dt.TableName = "MUH_TANITIM_KDVORANI";
+            return dt;
         }
         public DataTable AktifKdvListesi(string kurumKod)
         {
             // Lists only rows with AKTIF = 1, ordered by KODU like Liste.
-            return VtIslem.ExecuteReader("SELECT * FROM MUH_TANITIM_KDVORANI WHERE AKTIF=1 ORDER BY KODU", kurumKod);
+            DataTable dt = VtIslem.ExecuteReader("SELECT * FROM MUH_TANITIM_KDVORANI WHERE AKTIF=1 ORDER BY KODU", kurumKod);
+            dt.TableName = "MUH_TANITIM_KDVORANI";
+            return dt;
         }
 
         public Boolean YoneticiKdvOranlariOkuAktar(Int64 pKullanici, DateTime? pKayitTarihi, string kurumKod)

@@ -38,7 +38,7 @@ namespace ValleLio.WS.CIslem
                     // VtLinaId creates the row keyed by TIP and KULLANICIID and returns its new
                     // ID. The UPDATE that follows fills in the company and audit columns on that
                     // row.
-                    id = VtIslem.VtLinaId("KUL_DIGER_YETKI", new LinaColumn() { ColAd = "ID", ColValue = 0 }, LinaIdIslemTuru.IdArttirKeyYok,
+                    id = VtIslem.VtLinaId("KUL_DIGER_YETKI", new LinaColumn() { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyYok,
                         new List<LinaColumn>()
                         {
                             new LinaColumn() { ColAd = "TIP", ColValue = pTip },
@@ -77,6 +77,7 @@ namespace ValleLio.WS.CIslem
             int tamYetki = 0;
             dt = VtIslem.ExecuteReader(@"SELECT FIRMAID FROM KUL_DIGER_YETKI WHERE TIP=" + SqlVtIslem.SqlKolonEkle(pTip) +
                 " AND KULLANICIID=" + SqlVtIslem.SqlKolonEkle(pKullaniciID), kurumKod);
+            dt.TableName = "YETKI";
 
             // This column has to be added before the full-access row, because that row supplies
             // two values.
@@ -97,6 +98,7 @@ namespace ValleLio.WS.CIslem
 
             // Locked users and the ADMIN account are left out of the selectable list.
             dt = VtIslem.ExecuteReader(@"SELECT ID, KODU, ADI, FIRMALISTESITAMYETKI FROM SERVISKULLANICI WHERE KILITLI=0 AND KODU!='ADMIN' ORDER BY ADI", kurumKod);
+            dt.TableName = "KULLANICI";
 
             return dt;
         }
@@ -108,6 +110,7 @@ namespace ValleLio.WS.CIslem
             // MUHASEBEBEYANSEKLIADI.
             dt = VtIslem.ExecuteReader(@"SELECT ID, UNVANI, ADI, IPTAL, CASE MUHASEBEBEYANSEKLI WHEN 1 THEN 'BİLANÇO' WHEN 2 THEN 'İŞLETME' END AS MUHASEBEBEYANSEKLIADI 
                      FROM MUH_TANITIM_FIRMA ORDER BY MUHASEBEBEYANSEKLI, UNVANI, ADI", kurumKod);
+            dt.TableName = "FIRMA";
 
             return dt;
         }

@@ -591,7 +591,7 @@ namespace ValleLio.WS.CIslem
 
             if (kullaniciId == 0)
             {
-                kullaniciId = VtIslem.VtLinaId("SERVISKULLANICI", new LinaColumn { ColAd = "ID", ColValue = 0 }, LinaIdIslemTuru.IdArttirKeyYok, null, new List<LinaColumn>
+                kullaniciId = VtIslem.VtLinaId("SERVISKULLANICI", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyYok, null, new List<LinaColumn>
                                 {new LinaColumn{ColAd="ADI",ColValue=kullanici.ADI},
                                     new LinaColumn{ColAd="KODU",ColValue=kullanici.KODU},
                                     new LinaColumn{ColAd="TIP",ColValue=1}},
@@ -627,7 +627,7 @@ namespace ValleLio.WS.CIslem
                 Islem = insert ? VtIslemTur.Insert : VtIslemTur.Update,
                 LinkId = link.LinkNo,
                 IslemTarihi = link.SistemTarih.Value,
-                LinaNesneId = link.LinaNesneId,
+                GalvarexNesneId = link.LinaNesneId,
                 Tablo = "SERVISKULLANICI",
                 TabloKayitId = kullaniciId,
                 VeriOncekiKayit = scriptWhere,

@@ -13,7 +13,7 @@ namespace ValleLio.WS.CIslem
     {
         public Link LinkUret(Link link)
         {
-            link.LinkNo = VtIslem.VtLinaId("SERVISLINK", new LinaColumn() { ColAd = "ID", ColValue = 0 }, LinaIdIslemTuru.IdArttirKeyYok, null, new List<LinaColumn>()
+            link.LinkNo = VtIslem.VtLinaId("SERVISLINK", new LinaColumn() { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyYok, null, new List<LinaColumn>()
             {
                 new LinaColumn(){ColAd="KULLANICIID",ColValue=link.KullaniciId},
                 new LinaColumn(){ColAd="TARIH",ColValue=link.Tarih.Value},

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-using Galvarex.Common;
+using Lina.Common;
 using ValleLio.Lib.CLib;
 using ValleLio.Lib.Vt;
 using ValleLio.WS.Vt;
@@ -20,7 +20,7 @@ namespace ValleLio.WS.CIslem
             foreach (DataRow dr in dt.Rows)
             {
                 RolCL cl = new RolCL();
-                cl.Id = ObjeDonustur.GalvarexInt(dr["ID"]);
+                cl.Id = ObjeDonustur.LinaInt(dr["ID"]);
                 cl.Ad = dr["AD"].ToString();
                 cl.Aciklama = dr["ACIKLAMA"].ToString();
                 cList.Add(cl);
@@ -38,7 +38,7 @@ namespace ValleLio.WS.CIslem
             RolCL cl = new RolCL();
             foreach (DataRow row in dtCurAcc.Rows)
             {
-                cl.Id = ObjeDonustur.GalvarexInt(row["ID"]);
+                cl.Id = ObjeDonustur.LinaInt(row["ID"]);
                 cl.Ad = row["AD"].ToString();
                 cl.Aciklama = row["ACIKLAMA"].ToString();
             }
@@ -73,12 +73,12 @@ namespace ValleLio.WS.CIslem
             foreach (DataRow row in dtCurAcc.Rows)
             {
                 RolYetkiCL cl = new RolYetkiCL();
-                cl.Id = ObjeDonustur.GalvarexLong(row["ID"]);
-                cl.GrupId = ObjeDonustur.GalvarexInt(row["GRUPID"]);
-                cl.TurId = ObjeDonustur.GalvarexInt(row["TURID"]);
-                cl.YetkiId = ObjeDonustur.GalvarexLong(row["YETKIID"]);
-                cl.Yetki = row["YETKI"] == DBNull.Value ? (short?)null : ObjeDonustur.GalvarexShort(row["YETKI"]);
-                cl.Yetki1 = row["YETKI1"] == DBNull.Value ? (short?)null : ObjeDonustur.GalvarexShort(row["YETKI1"]);
+                cl.Id = ObjeDonustur.LinaLong(row["ID"]);
+                cl.GrupId = ObjeDonustur.LinaInt(row["GRUPID"]);
+                cl.TurId = ObjeDonustur.LinaInt(row["TURID"]);
+                cl.YetkiId = ObjeDonustur.LinaLong(row["YETKIID"]);
+                cl.Yetki = row["YETKI"] == DBNull.Value ? (short?)null : ObjeDonustur.LinaShort(row["YETKI"]);
+                cl.Yetki1 = row["YETKI1"] == DBNull.Value ? (short?)null : ObjeDonustur.LinaShort(row["YETKI1"]);
                 cl.FullAd = row["FULLAD"].ToString();
 
                 cLst.Add(cl);
@@ -120,9 +120,9 @@ namespace ValleLio.WS.CIslem
             foreach (DataRow row in dtCurAcc.Rows)
             {
                 RolYetkiSecCL cl = new RolYetkiSecCL();
-                cl.Id = ObjeDonustur.GalvarexLong(row["ID"]);
-                cl.ParentId = ObjeDonustur.GalvarexLong(row["PARENTID"]);
-                cl.TurId = ObjeDonustur.GalvarexInt(row["TURID"]);
+                cl.Id = ObjeDonustur.LinaLong(row["ID"]);
+                cl.ParentId = ObjeDonustur.LinaLong(row["PARENTID"]);
+                cl.TurId = ObjeDonustur.LinaInt(row["TURID"]);
                 cl.Ad = row["AD"].ToString();
                 cLst.Add(cl);
             }
@@ -140,12 +140,12 @@ namespace ValleLio.WS.CIslem
             if (key == 0)
             {
                 key =
-                    (int)VtIslem.VtGalvarexId("SERVISGRUPAD", new GalvarexColumn { ColAd = "ID", ColValue = 0 },
+                    (int)VtIslem.VtLinaId("SERVISGRUPAD", new LinaColumn { ColAd = "ID", ColValue = 0 },
                                            GalvarexIdIslemTuru.IdArttirKeyYok, null,
-                                           new List<GalvarexColumn>
+                                           new List<LinaColumn>
                                                {
-                                                   new GalvarexColumn {ColAd = "AD", ColValue = rol.Ad},
-                                                   new GalvarexColumn {ColAd = "ACIKLAMA", ColValue = rol.Aciklama}
+                                                   new LinaColumn {ColAd = "AD", ColValue = rol.Ad},
+                                                   new LinaColumn {ColAd = "ACIKLAMA", ColValue = rol.Aciklama}
                                                }, kurumKod).PkValue;
 
             }

@@ -5,7 +5,7 @@ using ValleLio.Lib.CLib;
 using ValleLio.WS.CIslem;
 using ValleLio.WS.Vt;
 
-using Galvarex.Common;
+using Lina.Common;
 using Oracle.DataAccess.Client;
 
 namespace ValleLio.WS.CIslem
@@ -50,7 +50,7 @@ namespace ValleLio.WS.CIslem
                 vt.Close();
             }
 
-            if (ObjeDonustur.GalvarexInt(prmHvar.Value) == 0)
+            if (ObjeDonustur.LinaInt(prmHvar.Value) == 0)
             {
                 string tmpHashCode = servis.HashCode;
 

@@ -5,7 +5,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 
-using Galvarex.Common;
+using Lina.Common;
 using ValleLio.Lib.CInterface;
 using ValleLio.Lib.CLib;
 using ValleLio.Lib.Clisans;
@@ -158,6 +158,7 @@ namespace ValleLio.WS.CIslem
             string strsql = @"SELECT MODULAD,VERSIYON,ISLEMTARIHI FROM SERVISMODULKONTROL WHERE ISLEM = 0";
 
             dt = VtIslem.ExecuteReader(strsql, kurumKod);
+            dt.TableName = "SERVISMODULKONTROL";
 
             return dt;
         }
@@ -168,11 +169,11 @@ namespace ValleLio.WS.CIslem
 
             foreach (var gdus in CheckModulList(true, true, true))
             {
-                VtIslem.VtGalvarexId("SERVISMODULKONTROL", new GalvarexColumn { ColAd = "ID" }, GalvarexIdIslemTuru.IdArttirKeyYok, null,
-                                     new List<GalvarexColumn>
+                VtIslem.VtLinaId("SERVISMODULKONTROL", new LinaColumn { ColAd = "ID" }, GalvarexIdIslemTuru.IdArttirKeyYok, null,
+                                     new List<LinaColumn>
                                          {
-                                             new GalvarexColumn {ColAd = "MODULAD", ColValue = gdus.ModulAd},
-                                             new GalvarexColumn {ColAd = "VERSIYON", ColValue = gdus.Versiyon}
+                                             new LinaColumn {ColAd = "MODULAD", ColValue = gdus.ModulAd},
+                                             new LinaColumn {ColAd = "VERSIYON", ColValue = gdus.Versiyon}
                                          }, kurumKod);
             }
             VtIslem.ExecuteNonQuery("DELETE SERVISMODULKONTROL WHERE ISLEM = 1", kurumKod);
@@ -188,7 +189,7 @@ namespace ValleLio.WS.CIslem
 
         public void ClientUpdateTimeSet(int zaman, string kurumKod)
         {
-            if (ObjeDonustur.GalvarexInt(VtIslem.ExecuteScalar("SELECT COUNT(*) FROM SERVISPARAMETRE", kurumKod)) == 0)
+            if (ObjeDonustur.LinaInt(VtIslem.ExecuteScalar("SELECT COUNT(*) FROM SERVISPARAMETRE", kurumKod)) == 0)
             {
                 VtIslem.ExecuteNonQuery(string.Format("INSERT INTO SERVISPARAMETRE (ID,CLIENTGUNCELLEMESURESI) VALUES (1,{0}) ", SqlVtIslem.SqlKolonEkle(zaman)), kurumKod);
             }
@@ -201,7 +202,7 @@ namespace ValleLio.WS.CIslem
 
         public int ClientUpdateTimeGet(string kurumKod)
         {
-            return ObjeDonustur.GalvarexInt(VtIslem.ExecuteScalar("SELECT  CLIENTGUNCELLEMESURESI FROM SERVISPARAMETRE WHERE ID = (SELECT MIN(ID) FROM SERVISPARAMETRE )", kurumKod));
+            return ObjeDonustur.LinaInt(VtIslem.ExecuteScalar("SELECT  CLIENTGUNCELLEMESURESI FROM SERVISPARAMETRE WHERE ID = (SELECT MIN(ID) FROM SERVISPARAMETRE )", kurumKod));
            
         }
 
@@ -229,19 +230,19 @@ namespace ValleLio.WS.CIslem
             foreach (DataRow dr in dt.Rows)
             {
                 dizin = 1;
-                if (ObjeDonustur.GalvarexString(dr["MODULADI"]) == "ValleLio")
+                if (ObjeDonustur.LinaString(dr["MODULADI"]) == "ValleLio")
                 {
                     dizin = 0;
                 }
 
                 if ((strModullerListe == "") & (dizin == 1))
                 {
-                    MusteriID = ObjeDonustur.GalvarexLong(dr["ID"]);
-                    strModullerListe = "'" + ObjeDonustur.GalvarexString(dr["MODULADI"]) + "'";
+                    MusteriID = ObjeDonustur.LinaLong(dr["ID"]);
+                    strModullerListe = "'" + ObjeDonustur.LinaString(dr["MODULADI"]) + "'";
                 }
                 else if ((strModullerListe != "") & (dizin == 1))
                 {
-                    strModullerListe = strModullerListe + ",'" + ObjeDonustur.GalvarexString(dr["MODULADI"]) + "'";
+                    strModullerListe = strModullerListe + ",'" + ObjeDonustur.LinaString(dr["MODULADI"]) + "'";
                 }
             }
 

@@ -6,10 +6,9 @@ using System.Linq;
 using System.Reflection;
 using System.Web;
 
-using Galvarex.Common;
+using Lina.Common;
 using ValleLio.Lib.CLib;
 using ValleLio.Lib.Clisans;
-using ValleLio.Lib.Enc;
 using ValleLio.Lib.Vt;
 using ValleLio.WS.Vt;
 
@@ -77,7 +76,7 @@ namespace ValleLio.WS.CIslem
                     if (mAsm != null)
                     {
                         Type myI = mAsm.GetType(sinifAd + ".CVt.VtOlustur");
-                        var methodInfo = myI.GetMethod("getVtHazirla");
+                        var methodInfo = myI.GetProperty("GetVtHazirla").GetMethod;
                         if (methodInfo != null)
                         {
                             object obj = Activator.CreateInstance(myI, null);

@@ -13,7 +13,7 @@ namespace ValleLio.WS.CVt
         /// Builds a new table definition on every call. KODU is the only required column, and its
         /// unique index is the only one declared.
         /// </summary>
-        public VtObje GalvarexVtObje()
+        public VtObje LinaVtObje()
         {
             VtTable table = new VtTable();
             table.ObjeAd = "MUH_TANITIM_FIRMA";

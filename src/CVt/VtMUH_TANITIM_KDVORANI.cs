@@ -9,7 +9,7 @@ namespace ValleLio.WS.CVt
         /// Builds the VAT rate table definition, keyed by a required numeric code with a unique
         /// index.
         /// </summary>
-        public VtObje GalvarexVtObje()
+        public VtObje LinaVtObje()
         {
             VtTable table = new VtTable();
             table.ObjeAd = "MUH_TANITIM_KDVORANI";

@@ -41,7 +41,9 @@ namespace ValleLio.WS.CVt
             new VtFnServisLinaNesneFullAd().LinaVtObje(),
             new VtFnYetkiSiraNo().LinaVtObje(),
             new VtFnSifrele().LinaVtObje(),
-            new VtViewServisLinaNesne().LinaVtObje()
+            new VtViewServisLinaNesne().LinaVtObje(),
+            new VtDjaSayfa().LinaVtObje(),
+            new VtViewHesapPlani().LinaVtObje()
         };
         /// <summary>
         /// Returns the concatenated script text; starting from null is harmless because string

@@ -5,7 +5,7 @@ namespace ValleLio.WS.CVt
 {
     public class VtServisKullaniciMobil : IVtObje
     {
-        public VtObje GalvarexVtObje()
+        public VtObje LinaVtObje()
         {
             var obje = new VtTable
             {

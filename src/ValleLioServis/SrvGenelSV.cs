@@ -4,7 +4,7 @@ using ValleLio.WS.Vt;
 using ValleLio.Lib.Vt;
 using ValleLio.WS.CIslem;
 using ValleLio.Lib.CInterface;
-using ValleLio.Lib.LinaNesne;
+using ValleLio.Lib.GalvarexNesne;
 using ValleLio.Lib.CLib;
 using System.Configuration;
 using System;
@@ -26,7 +26,7 @@ namespace ValleLio.WS.ValleLioServis
         {
 
             var retv = new LinaIdReturn();
-            VtIslem.VtLinaId("SERVISGRUPAD", new LinaColumn() { ColAd = "ID", ColValue = 0 }, LinaIdIslemTuru.IdArttirKeyYok, null,
+            VtIslem.VtLinaId("SERVISGRUPAD", new LinaColumn() { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyYok, null,
                                                      new List<LinaColumn>() { new LinaColumn() { ColAd = "AD", ColValue = "123" }, new LinaColumn() { ColAd = "ACIKLAMA", ColValue = "321" } }, "");
         }
 
@@ -138,7 +138,7 @@ namespace ValleLio.WS.ValleLioServis
 
         public bool LinaYetki(ServisIstek istek, long kullaniciId, int nesneTur, long nesneId)
         {
-            return YetkiIslemCI.LinaYetki(kullaniciId, nesneTur, nesneId, istek.KurumKod);
+            return YetkiIslemCI.GalvarexYetki(kullaniciId, nesneTur, nesneId, istek.KurumKod);
         }
         public bool KayitButonYetki(ServisIstek istek, long kullaniciId, ButonYetkiTur butonTur, long nesneId)
         {

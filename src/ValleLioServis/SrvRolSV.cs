@@ -3,7 +3,7 @@ using ValleLio.Lib.CIstek;
 using ValleLio.Lib.CLib;
 using ValleLio.WS.CIslem;
 using ValleLio.WS.Vt;
-using Galvarex.Common;
+using Lina.Common;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -51,13 +51,13 @@ namespace ValleLio.WS.ValleLioServis
             foreach (DataRow item in gType.DataYetki.Rows)
             {
 
-                int turId = ObjeDonustur.GalvarexInt(item["TURID"]);
-                long yetkiId = ObjeDonustur.GalvarexLong(item["YETKIID"]);
-                long yetki = ObjeDonustur.GalvarexInt(item["YETKI"]);
-                long yetki1 = ObjeDonustur.GalvarexInt(item["YETKI1"]);
+                int turId = ObjeDonustur.LinaInt(item["TURID"]);
+                long yetkiId = ObjeDonustur.LinaLong(item["YETKIID"]);
+                long yetki = ObjeDonustur.LinaInt(item["YETKI"]);
+                long yetki1 = ObjeDonustur.LinaInt(item["YETKI1"]);
 
 
-                long kId = ObjeDonustur.GalvarexLong(VtIslem.ExecuteScalar(
+                long kId = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar(
                  @"SELECT ID FROM SERVISGRUPYETKILERI 
                          WHERE GRUPID = " + Lib.Vt.SqlVtIslem.SqlKolonEkle(rolId) + @"
                                AND TURID = " + Lib.Vt.SqlVtIslem.SqlKolonEkle(turId) + @"
@@ -65,23 +65,23 @@ namespace ValleLio.WS.ValleLioServis
 
                 if (kId == 0)
                 {
-                    new GalvarexIdReturn();
-                    VtIslem.VtGalvarexId(
+                    new LinaIdReturn();
+                    VtIslem.VtLinaId(
                         "SERVISGRUPYETKILERI",
-                        new GalvarexColumn { ColAd = "ID", ColValue = 0 },
+                        new LinaColumn { ColAd = "ID", ColValue = 0 },
                         GalvarexIdIslemTuru.IdArttirKeySabit,
-                        new List<GalvarexColumn>{
-                            new GalvarexColumn{ColAd="GRUPID",ColValue=rolId },
-                            new GalvarexColumn{ColAd="TURID",ColValue=turId},
-                            new GalvarexColumn{ColAd="YETKIID",ColValue=yetkiId}
+                        new List<LinaColumn>{
+                            new LinaColumn{ColAd="GRUPID",ColValue=rolId },
+                            new LinaColumn{ColAd="TURID",ColValue=turId},
+                            new LinaColumn{ColAd="YETKIID",ColValue=yetkiId}
                         }
-                        , new List<GalvarexColumn>{
-                            new GalvarexColumn{ColAd="YETKI",ColValue=yetki },
-                            new GalvarexColumn{ColAd="YETKI1",ColValue=yetki1},
-                            new GalvarexColumn{ColAd="ILKKAYITKULLANICIID",ColValue=gType.Istek.KullaniciId},
-                            new GalvarexColumn{ColAd="ILKKAYITTARIHI",ColValue=gType.Istek.SistemTarih },
-                            new GalvarexColumn{ColAd="SONKAYITKULLANICIID",ColValue=gType.Istek.KullaniciId},
-                            new GalvarexColumn{ColAd="SONKAYITTARIHI",ColValue=gType.Istek.SistemTarih}
+                        , new List<LinaColumn>{
+                            new LinaColumn{ColAd="YETKI",ColValue=yetki },
+                            new LinaColumn{ColAd="YETKI1",ColValue=yetki1},
+                            new LinaColumn{ColAd="ILKKAYITKULLANICIID",ColValue=gType.Istek.KullaniciId},
+                            new LinaColumn{ColAd="ILKKAYITTARIHI",ColValue=gType.Istek.SistemTarih },
+                            new LinaColumn{ColAd="SONKAYITKULLANICIID",ColValue=gType.Istek.KullaniciId},
+                            new LinaColumn{ColAd="SONKAYITTARIHI",ColValue=gType.Istek.SistemTarih}
                         }
                         , gType.Istek.KurumKod);
                 }

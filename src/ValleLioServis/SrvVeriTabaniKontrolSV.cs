@@ -25,7 +25,7 @@ namespace ValleLio.WS.ValleLioServis
         }
         public void VtKarsilastir()
         {
-            new VtIslem().VtObjeOlustur(new VtServisGalvarexNesne().GalvarexVtObje(), "");
+            new VtIslem().VtObjeOlustur(new VtServisLinaNesne().LinaVtObje(), "");
             new VeriTabaniKontrolCI().VtKarsilastir(new List<VtObjeTur> { VtObjeTur.Table, VtObjeTur.Sequance });
         }
     }

@@ -15,8 +15,8 @@ namespace ValleLio.WS.Vt
 
         public static string VtBaglantiString()
         {
-            CIslem.GalvarexConfig galvarexConfig = new CIslem.GalvarexConfig();
-            galvarexConfig.GalvarexConfigOku();
+            CIslem.LinaConfig galvarexConfig = new CIslem.LinaConfig();
+            galvarexConfig.LinaConfigOku();
 
             return "Data Source=(DESCRIPTION=" +
                             "(ADDRESS=(PROTOCOL=TCP) (HOST=" + galvarexConfig.Host + ") (PORT=" + galvarexConfig.Port + "))(CONNECT_DATA=(SERVICE_NAME=" + galvarexConfig.ServiceName + ")));" +
@@ -27,8 +27,8 @@ namespace ValleLio.WS.Vt
 
         public static string VtBaglantiString(string kurumKod)
         {
-            CIslem.GalvarexConfig galvarexConfig = new CIslem.GalvarexConfig();
-            galvarexConfig.GalvarexConfigOku();
+            CIslem.LinaConfig galvarexConfig = new CIslem.LinaConfig();
+            galvarexConfig.LinaConfigOku();
 
             OracleConnectionStringBuilder builder = new OracleConnectionStringBuilder();
             builder.DataSource = "(DESCRIPTION=" +

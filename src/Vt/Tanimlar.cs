@@ -31,7 +31,7 @@ namespace ValleLio.WS.Vt
             command.CommandText = sql;
             command.BindByName = true;
             command.Parameters.Add("LINKID", (object)log.LinkId ?? System.DBNull.Value);
-            command.Parameters.Add("NESNEID", (object)log.LinaNesneId ?? System.DBNull.Value);
+            command.Parameters.Add("NESNEID", (object)log.GalvarexNesneId ?? System.DBNull.Value);
             command.Parameters.Add("ISLEM", (int)log.Islem);
             command.Parameters.Add("TABLO", (object)log.Tablo ?? System.DBNull.Value);
             command.Parameters.Add("TABLOKAYITID", (object)log.TabloKayitId ?? System.DBNull.Value);

@@ -496,7 +496,7 @@ namespace ValleLio.WS.Vt
         /// named after it with a trailing underscore, and it is bound InputOutput so its computed
         /// value can be returned. Every uIndex and notNull column goes into the INSERT column list.
         /// </summary>
-        public static LinaIdReturn VtLinaId(String tabloAd, LinaColumn pkAd, LinaIdIslemTuru IslemTuru, List<LinaColumn> uIndex, List<LinaColumn> notNull, String kurumKod = "")
+        public static LinaIdReturn VtLinaId(String tabloAd, LinaColumn pkAd, GalvarexIdIslemTuru IslemTuru, List<LinaColumn> uIndex, List<LinaColumn> notNull, String kurumKod = "")
         {
             String sqlSelect = @"DECLARE IDVAR NUMBER := 0; ";
             String sqlInsert = pkAd.ColAd + ",";
@@ -554,14 +554,14 @@ namespace ValleLio.WS.Vt
             sqlSelect += "BEGIN ";
             sqlSelect += " \n ";
 
-            // IdArttir always assigns MAX(pk)+1 over the whole table and ignores the value passed
+            // IdArttirKeyYok always assigns MAX(pk)+1 over the whole table and ignores the value passed
             // in.
-            if (IslemTuru == LinaIdIslemTuru.IdArttir)
+            if (IslemTuru == GalvarexIdIslemTuru.IdArttirKeyYok)
             {
                 sqlSelect += String.Format("SELECT NVL(MAX({0}),0) + 1 INTO :{0} FROM {1};", pkAd.ColAd, tabloAd);
                 sqlSelect += " \n ";
             }
-            else if (IslemTuru == LinaIdIslemTuru.IdSabitKeyYok)
+            else if (IslemTuru == GalvarexIdIslemTuru.IdSabitKeyYok)
             {
                 // IdSabitKeyYok keeps the caller's pk. If a row with that pk already exists,
                 // RETURN leaves the block before the INSERT, so nothing is written and the pk
@@ -575,7 +575,7 @@ namespace ValleLio.WS.Vt
                 sqlSelect += "END IF;";
                 sqlSelect += " \n ";
             }
-            else if (IslemTuru == LinaIdIslemTuru.IdArttirKeyArttir)
+            else if (IslemTuru == GalvarexIdIslemTuru.IdArttirKeyArttir)
             {
                 // IdArttirKeyArttir takes a new pk. If the full uIndex key already exists, the
                 // last uIndex column is bumped to MAX+1 within the group formed by the other
@@ -591,7 +591,7 @@ namespace ValleLio.WS.Vt
                 sqlSelect += " \n ";
                 sqlSelect += "END IF;";
             }
-            else if (IslemTuru == LinaIdIslemTuru.IdArttirKeySabit)
+            else if (IslemTuru == GalvarexIdIslemTuru.IdArttirKeySabit)
             {
                 // IdArttirKeySabit reuses the pk of an existing row with the same uIndex key and
                 // skips the INSERT. Only when no such row exists does it take MAX(pk)+1 and
@@ -696,7 +696,7 @@ namespace ValleLio.WS.Vt
             vtBaglan.Close();
             // UiValue is filled only in IdArttirKeyArttir, where the block may have changed the
             // last uIndex value. In every other mode it is 0.
-            return new LinaIdReturn() { PkValue = oraclePk.Value.LinaLong(), UiValue = (IslemTuru == LinaIdIslemTuru.IdArttirKeyArttir ? olUIndex.Value : 0) };
+            return new LinaIdReturn() { PkValue = oraclePk.Value.LinaLong(), UiValue = (IslemTuru == GalvarexIdIslemTuru.IdArttirKeyArttir ? olUIndex.Value : 0) };
         }
         #endregion
 

@@ -1,5 +1,4 @@
 using ValleLio.Lib;
-using ValleLio.Lib.GenelClass;
 
 namespace ValleLio.WS.Vt
 {
