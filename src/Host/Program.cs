@@ -5,7 +5,9 @@ using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.Threading;
+using WsdlBelgesi = System.Web.Services.Description.ServiceDescription;
 using System.Xml;
+using System.Xml.Schema;
 using ValleLio.WS.ValleLioServis;
 
 namespace ValleLio.WS.Host
@@ -20,6 +22,8 @@ namespace ValleLio.WS.Host
         {
             var port = ConfigurationManager.AppSettings["ServisPort"];
             var hostlar = new List<ServiceHost>();
+            // Under Mono each open host holds pool threads while it listens; without these a request waits for new ones.
+            ThreadPool.SetMinThreads(100, 100);
             foreach (var tip in typeof(SrvGenelSV).Assembly.GetTypes().Where(t => t.IsPublic && t.Namespace == typeof(SrvGenelSV).Namespace).OrderBy(t => t.Name))
             {
                 var adres = new Uri($"http://127.0.0.1:{port}/{tip.Name}.svc");
@@ -34,9 +38,31 @@ namespace ValleLio.WS.Host
                 host.AddServiceEndpoint(tip.GetInterfaces().Single(i => i.IsDefined(typeof(ServiceContractAttribute), false)), binding, "");
                 host.Description.Behaviors.Add(new ServiceMetadataBehavior { HttpGetEnabled = true, HttpGetUrl = adres });
                 host.Open();
+                DataSetSemasiniAdlandir(host, adres);
                 hostlar.Add(host);
             }
             return hostlar;
+        }
+
+        /// <summary>
+        /// Mono's ?wsdl page indexes the schemas by namespace and fails on the one without a namespace that a
+        /// DataSet result brings: that schema gets "" and the imports of it their location.
+        /// </summary>
+        static void DataSetSemasiniAdlandir(ServiceHost host, Uri adres)
+        {
+            var bolumler = host.Extensions.Find<ServiceMetadataExtension>().Metadata.MetadataSections.Select(b => b.Metadata).ToList();
+            var semalar = bolumler.OfType<XmlSchema>().ToList();
+            var bos = semalar.FindIndex(s => s.TargetNamespace == null);
+            if (bos < 0)
+            {
+                return;
+            }
+            semalar[bos].TargetNamespace = "";
+            foreach (var import in bolumler.OfType<WsdlBelgesi>().SelectMany(w => w.Types.Schemas.Cast<XmlSchema>()).Concat(semalar)
+                         .SelectMany(s => s.Includes.OfType<XmlSchemaImport>()).Where(i => i.Namespace == null))
+            {
+                import.SchemaLocation = adres + "?xsd=xsd" + bos;
+            }
         }
 
         public static void Main()

@@ -219,6 +219,9 @@ namespace Oracle.DataAccess.Client
                 m.Groups[1].Success || m.Groups[2].Success
                     ? "DATETIME(" + Math.Min(6, m.Groups[1].Success ? int.Parse(m.Groups[1].Value) : 6) + ")" : m.Value);
             s = Rx(s, @"\bFLOAT\s*\(\s*(\d+)\s*\)", m => int.Parse(m.Groups[1].Value) > 53 ? "DOUBLE" : m.Value);
+            // InnoDB matches a foreign key only between DECIMALs of one precision (Oracle compares NUMBER values),
+            // so integer ids of 10 to 17 digits take the 18 of the ids they point at.
+            s = Rx(s, @"\bNUMBER\s*\(\s*1[0-7]\s*\)", m => "NUMBER(18)");
             s = Rx(s, @"\bENABLE\s+(?:NO)?VALIDATE\b", m => "");
             s = Rx(s, @"\bVARCHAR2\b(?=\s*(?::=|;|DEFAULT\b))", m => "VARCHAR2(4000)");
             return Rx(s, @"\bREFERENCING(?:\s+(?:NEW|OLD|PARENT)\s+AS\s+\w+)+", m => "");

@@ -1,6 +1,4 @@
-using ValleLio.Lib.Vt;
-
-namespace ValleLio.WS.CVt
+namespace ValleLio.Lib.Vt
 {
     /// <summary>
     /// BLOB and CLOB columns (pictures, attached files, SQL and record texts); they take no size.
