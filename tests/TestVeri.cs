@@ -13,6 +13,14 @@ namespace ValleLio.WS.Tests
 
         public static int Sql(string sql, string kurum = ServisFixture.Kurum) => VtIslem.ExecuteNonQuery(sql, kurum);
         public static long Sayi(string sql, string kurum = ServisFixture.Kurum) => VtIslem.ExecuteScalar(sql, kurum) is object o && !(o is DBNull) ? Convert.ToInt64(o) : 0;
+        public static DataTable Tablo(string sql, string kurum = ServisFixture.Kurum) => VtIslem.ExecuteReader(sql, kurum);
+
+        /// <summary>Inserts a row with the table's next ID (as the product's MAX+1 ids do) and returns that ID.</summary>
+        public static long Ekle(string tablo, string kolonlar, string degerler, string kurum = ServisFixture.Kurum)
+        {
+            Sql($"INSERT INTO {tablo} (ID, {kolonlar}) SELECT NVL(MAX(ID), 0) + 1, {degerler} FROM {tablo}", kurum);
+            return Sayi($"SELECT MAX(ID) FROM {tablo}", kurum);
+        }
         public static string Metin(string sql, string kurum = ServisFixture.Kurum) => VtIslem.ExecuteScalar(sql, kurum)?.ToString();
 
         /// <summary>User U{id} (TIP 1, unlocked, no rights), reset on a rerun.</summary>

@@ -428,7 +428,7 @@ namespace ValleLio.WS.CIslem
             foreach (DataRow dr1 in dtkdv.Rows)
             {
                 LinaIdReturn galvarexIdReturn = new LinaIdReturn();
-                galvarexIdReturn = VtIslem.VtLinaId("MUH_TANITIM_KDVVIRMAN", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyArttir, new List<LinaColumn>() { new LinaColumn { ColAd = "FIRMAID", ColValue = SqlVtIslem.SqlKolonEkle(pYeniFirmaId) }, new LinaColumn { ColAd = "ISLEMYILI", ColValue = SqlVtIslem.SqlKolonEkle(pYeniIslemYili) } }, null, kurumKod);
+                galvarexIdReturn = VtIslem.VtLinaId("MUH_TANITIM_KDVVIRMAN", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyYok, null, new List<LinaColumn>() { new LinaColumn { ColAd = "FIRMAID", ColValue = SqlVtIslem.SqlKolonEkle(pYeniFirmaId) }, new LinaColumn { ColAd = "ISLEMYILI", ColValue = SqlVtIslem.SqlKolonEkle(pYeniIslemYili) } }, kurumKod);
                 long _Id = galvarexIdReturn.PkValue;
                 HesapPlaniTanitimiCL jss = new HesapPlaniTanitimiCL();
                 HesapPlaniTanitimiCL hspltnm = new HesapPlaniTanitimiCL();
@@ -968,7 +968,7 @@ namespace ValleLio.WS.CIslem
 
                 }
             }
-            dt.TableName = "FIRMALISTESI";
+            if (dt != null) dt.TableName = "FIRMALISTESI";
             return dt;
         }
         public DataTable MuhasebeBeyanSekli_FirmaListesi(int pMuhasebeBeyanSekli, int pIslemYili, string kurumKod)
