@@ -14,4 +14,4 @@ fi
 bash stubs/mariadb.sh start KURUM1
 dotnet build tests/ValleLio.WS.Tests.csproj -o out/bin -nologo -v q
 cd out
-MONO_IOMAP=all mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" bin/ValleLio.WS.Tests.dll -parallel none
+mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" bin/ValleLio.WS.Tests.dll -parallel none

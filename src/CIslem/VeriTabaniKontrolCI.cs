@@ -63,7 +63,7 @@ namespace ValleLio.WS.CIslem
         {
             _objecList = new List<VtObje>();
             var m = LisansIslem.ModulNameList(CommonCI.LisansKodu, false, false, true);
-            var path = HttpRuntime.AppDomainAppPath + @"bin\";
+            var path = CommonCI.BinKlasoru;
             _dllFiles = Directory.GetFiles(path, "*.WS.dll", SearchOption.TopDirectoryOnly).ToList();
 
             foreach (string s in m)

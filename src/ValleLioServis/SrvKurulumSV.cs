@@ -53,7 +53,7 @@ namespace ValleLio.WS.ValleLioServis
                 moduller = LisansIslem.ModulNameList(CommonCI.LisansKodu, false, false, true);
             }
 
-            string dir = HttpRuntime.AppDomainAppPath + "bin\\";
+            string dir = CommonCI.BinKlasoru;
             _dllFiles = Directory.GetFiles(dir, "*.WS.dll", SearchOption.TopDirectoryOnly).ToList();
             foreach (var modulAd in moduller)
             {
@@ -82,7 +82,7 @@ namespace ValleLio.WS.ValleLioServis
             ValleLio.WS.CIslem.ServisIstekIslemCI.IstekKontrol(servisKontrol);
             List<string> result = new List<string>();
             List<string> tList = ValleLio.Lib.Clisans.LisansIslem.ModulNameList(CommonCI.LisansKodu, false, false, true);
-            string dir = HttpRuntime.AppDomainAppPath + "bin\\";
+            string dir = CommonCI.BinKlasoru;
             _dllFiles = Directory.GetFiles(dir, "*.WS.dll", SearchOption.TopDirectoryOnly).ToList();
 
             foreach (var modulAd in tList)
