@@ -13,5 +13,6 @@ if [ -n "$need" ]; then
 fi
 bash stubs/mariadb.sh start KURUM1
 dotnet build tests/ValleLio.WS.Tests.csproj -o out/bin -nologo -v q
+paketler=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: *//')
 cd out
-mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" bin/ValleLio.WS.Tests.dll -parallel none
+mono "${paketler%/}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" bin/ValleLio.WS.Tests.dll -parallel none
