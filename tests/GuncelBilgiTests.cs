@@ -55,7 +55,7 @@ namespace ValleLio.WS.Tests
             Assert.Equal(3721, sv.ClientUpdateTimeGet(ServisFixture.Istek()));
             sv.ClientUpdateTimeSet(ServisFixture.Istek(), 600);
             Assert.Equal(600, sv.ClientUpdateTimeGet(ServisFixture.Istek()));
-            Assert.Equal(600L, Convert.ToInt64(VtIslem.ExecuteScalar("SELECT CLIENTGUNCELLEMESURESI FROM SERVISPARAMETRE WHERE ID = 1", ServisFixture.Kurum)));
+            Assert.Equal(600L, TestVeri.Sayi("SELECT CLIENTGUNCELLEMESURESI FROM SERVISPARAMETRE WHERE ID = 1"));
         }
 
         [Fact]
@@ -76,7 +76,7 @@ namespace ValleLio.WS.Tests
             Assert.Equal("SERVISMODULKONTROL", yeni.TableName);
             Assert.Equal(0, yeni.Rows.Count);
             Assert.Equal(0, sv.VtGuncelModulList(ServisFixture.Istek()).Rows.Count);
-            Assert.Equal(0L, Convert.ToInt64(VtIslem.ExecuteScalar("SELECT COUNT(*) FROM SERVISMODULKONTROL", ServisFixture.Kurum)));
+            Assert.Equal(0L, TestVeri.Sayi("SELECT COUNT(*) FROM SERVISMODULKONTROL"));
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace ValleLio.WS.Tests
         [Fact]
         public void LinaId_VarsayilanSemadaGrupAd()
         {
-            long onceki = Convert.ToInt64(VtIslem.ExecuteScalar("SELECT NVL(MAX(ID),0) FROM SERVISGRUPAD", ""));
+            long onceki = TestVeri.Sayi("SELECT NVL(MAX(ID),0) FROM SERVISGRUPAD", "");
             ServisFixture.Kanal<ISrvGenelSV>("SrvGenelSV").LinaId();
             var satir = VtIslem.ExecuteReader("SELECT ID, AD, ACIKLAMA FROM SERVISGRUPAD WHERE ID > " + onceki, "");
             Assert.Single(satir.Rows);
@@ -26,7 +26,7 @@ namespace ValleLio.WS.Tests
                 grup == null ? null : new List<LinaColumn> { new LinaColumn { ColAd = "GRUP", ColValue = grup }, new LinaColumn { ColAd = "SIRA", ColValue = sira } },
                 new List<LinaColumn> { new LinaColumn { ColAd = "AD", ColValue = ad } }, ServisFixture.Kurum);
 
-        static long Sayi(string where) => Convert.ToInt64(VtIslem.ExecuteScalar("SELECT COUNT(*) FROM TST_LINAID WHERE " + where, ServisFixture.Kurum));
+        static long Sayi(string where) => TestVeri.Sayi("SELECT COUNT(*) FROM TST_LINAID WHERE " + where);
 
         [Fact]
         public void VtLinaId_DortTur()
