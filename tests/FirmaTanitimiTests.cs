@@ -91,12 +91,15 @@ namespace ValleLio.WS.Tests
                 Assert.False(Servis.KayitIptal(Istek(new() { Id = id })), tablo);
                 Assert.Equal(1, Sayi($"SELECT COUNT(*) FROM MUH_TANITIM_FIRMA WHERE ID = {id}"));
             }
-            // The company's flags follow its chart and ledger: HesapPlanindaKayitVar / FisBasliktaKayitVar.
+            // The flags of the company read follow its chart and ledger: HesapPlanindaKayitVar / FisBasliktaKayitVar,
+            // whether it is read by code alone or reached from another company.
             Sql("DELETE FROM MUH_FIS_BASLIK WHERE FIRMAID = 91521");
             Sql("INSERT INTO MUH_FIS_BASLIK (ID, FIRMAID, ISLEMYILI) VALUES (91521, 91521, 2024)");
-            var okunan = Servis.KayitOku(Istek(new() { Id = 91521, IslemYili = 2024, Kodu = 91521 })).FirmaTanitimi;
+            var okunan = Servis.KayitOku(Istek(new() { IslemYili = 2024, Kodu = 91521 })).FirmaTanitimi;
             Assert.True(okunan.HesapPlanindaKayitVar);
             Assert.True(okunan.FisBasliktaKayitVar);
+            var sonraki = Servis.SonrakiKayit(Istek(new() { Id = 91521, IslemYili = 2024, Kodu = 91521 })).FirmaTanitimi;
+            Assert.Equal((91522L, false, false), (sonraki.Id, sonraki.HesapPlanindaKayitVar, sonraki.FisBasliktaKayitVar));
             Assert.False(Servis.KayitOku(Istek(new() { Id = 91521, IslemYili = 2023, Kodu = 91521 })).FirmaTanitimi.HesapPlanindaKayitVar);
             // ...and a year with ledger slips keeps its chart.
             Assert.False(Servis.HesapPlani_KayitIptal(Istek(new() { Id = 91521, IslemYili = 2024, Kodu = 91521 })));

@@ -48,8 +48,9 @@ namespace ValleLio.WS.Tests
             long kdv = Ekle(Plan, Kolonlar, $"91601, 2023, '{Kdv}', 'KDV', 1, 2");
             Ekle(Plan, Kolonlar + ", KDVHESAPKODU, KDVHESAPKODUID, KDVORANI", $"91601, 2023, '{Mal}', 'MAL', 1, 2, '{Kdv}', {kdv}, 18");
             Ekle(Plan, Kolonlar, "91601, 2023, '1530000000000000000', 'TICARI MALLAR', 0, 1");
-            foreach (var tip in new[] { 1, 2 })
-                Ekle("MUH_TANITIM_KDVVIRMAN", "FIRMAID, ISLEMYILI, DEVREDENKDVHESAPKODUID, BEYANNAMETIPI", $"91601, 2023, {kdv}, {tip}");
+            // A type-2 row with an additional-VAT account, then a type-1 row without one.
+            foreach (var tip in new[] { 2, 1 })
+                Ekle("MUH_TANITIM_KDVVIRMAN", "FIRMAID, ISLEMYILI, DEVREDENKDVHESAPKODUID, DEVREDENYUVKDVHESAPKODUID, BEYANNAMETIPI", $"91601, 2023, {kdv}, {(tip == 2 ? kdv : 0)}, {tip}");
             Ekle("MUH_TANITIM_KDVBEYANNAMESI", "FIRMAID, ISLEMYILI, TIP, HESAPKODUID, ACIKLAMA", $"91601, 2023, 1, {kdv}, 'YUV'");
 
             var aktarim = new FirmaTanitimiCL { AktarilacakFirmaId = 91601, AktarilacakIslemYili = 2023, YeniFirmaId = 91602, YeniFirmaIslemYili = 2024 };
@@ -58,6 +59,9 @@ namespace ValleLio.WS.Tests
             long yeniKdv = Id(91602, 2024, Kdv);
             Assert.Equal(yeniKdv, Sayi($"SELECT KDVHESAPKODUID FROM {Plan} WHERE ID = {Id(91602, 2024, Mal)}"));
             Assert.Equal(2, Sayi($"SELECT COUNT(*) FROM MUH_TANITIM_KDVVIRMAN WHERE FIRMAID = 91602 AND ISLEMYILI = 2024 AND DEVREDENKDVHESAPKODUID = {yeniKdv}"));
+            // Each row maps its own accounts.
+            Assert.Equal((yeniKdv, 0L), (Sayi("SELECT DEVREDENYUVKDVHESAPKODUID FROM MUH_TANITIM_KDVVIRMAN WHERE FIRMAID = 91602 AND BEYANNAMETIPI = 2"),
+                Sayi("SELECT DEVREDENYUVKDVHESAPKODUID FROM MUH_TANITIM_KDVVIRMAN WHERE FIRMAID = 91602 AND BEYANNAMETIPI = 1")));
             Assert.Equal(yeniKdv, Sayi("SELECT HESAPKODUID FROM MUH_TANITIM_KDVBEYANNAMESI WHERE FIRMAID = 91602 AND ISLEMYILI = 2024 AND TIP = 1 AND ACIKLAMA = 'YUV'"));
 
             // A code added to the source later is offered, then copied.
@@ -66,7 +70,7 @@ namespace ValleLio.WS.Tests
             Assert.Equal("FARKLIHESAPKODLARI", farkli.TableName);
             var satir = Assert.Single(farkli.Rows.Cast<DataRow>());
             Assert.Equal((Mal2, "Muavin"), (satir["HESAPKODU"], satir["ISLEMADI"]));
-            Hesap.FirmadanFarkliHesapKodlariKayit(HIstek(liste: new() { new() { FirmaId = 91602, IslemYili = 2024, HesapKodu = Mal2, HesapAdi = "MAL 2", IslemKodu = 1, SeviyeKodu = 2, MuhasebeBeyanSekli = 1 } }));
+            Assert.True(Hesap.FirmadanFarkliHesapKodlariKayit(HIstek(liste: new() { new() { FirmaId = 91602, IslemYili = 2024, HesapKodu = Mal2, HesapAdi = "MAL 2", IslemKodu = 1, SeviyeKodu = 2, MuhasebeBeyanSekli = 1 } })));
             Assert.Equal(4, Say(91602, 2024));
             Assert.Empty(Hesap.FirmadanFarkliHesapKodlariniGetir(HIstek(f: aktarim)).Rows);
 
@@ -139,8 +143,13 @@ namespace ValleLio.WS.Tests
             var ad = Hesap.KodaGoreOku(HIstek(new() { FirmaId = 91701, IslemYili = 2024, AnaHesapKodu = 120, DetayKodu1 = 2, MuhasebeBeyanSekli = 1 })).HesapTanitimi;
             Assert.Equal(("ALICILAR", "ALICI 2"), (ad.AnaHesapAdi, ad.DetayAdi1));
 
+            // The signing director has a passport only: no KIMLIK or TCKIMLIK.
+            Sql("DELETE FROM PER_PERSONEL_TANITIMI WHERE FIRMAID = 91701");
+            Sql("INSERT INTO PER_PERSONEL_TANITIMI (ID, FIRMAID, ADI, SOYADI, DIREKTORSEKRETER, PASAPORT, IMZAYETKILISI) VALUES (91701, 91701, 'AD', 'SOYAD', 1, 'P91701', 1)");
             var ds = Hesap.Liste(HIstek(new() { FirmaId = 91701, IslemYili = 2024, AnaHesapKodu = 120 }));
             Assert.Equal(new[] { "HESAPPLANI", "STOKKART", "CARIKART", "DIREKTOR" }, ds.Tables.Cast<DataTable>().Select(t => t.TableName));
+            var direktor = ds.Tables["DIREKTOR"].Rows[0];
+            Assert.Equal(("AD SOYAD", 0L, 0L, "P91701"), (direktor["DIREKTORADISOYADI"], direktor["DIREKTORKIMLIK"], direktor["DIREKTORTCKIMLIK"], direktor["DIREKTORPASAPORTNO"]));
             Assert.Equal(new object[] { "Kebir", "Muavin", "Muavin" }, ds.Tables["HESAPPLANI"].Rows.Cast<DataRow>().Select(r => r["ISLEMADI"]));
 
             var aktif = Hesap.AktifHesapPlaniListesi(HIstek(H(null)));

@@ -259,9 +259,9 @@ namespace ValleLio.WS.CIslem
                 xSirket.KayitVar = true;
             }
             long xVarmi = 0;
-            if (nFirmaId > 0)
+            if (xSirket.Id > 0)
             {
-                xVarmi = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_FIS_BASLIK WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(nFirmaId)} AND
+                xVarmi = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_FIS_BASLIK WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(xSirket.Id)} AND
                                                                     ISLEMYILI={SqlVtIslem.SqlKolonEkle(nIslemYili)}", kurumKod));
             }
             xSirket.FisBasliktaKayitVar = false;
@@ -271,7 +271,7 @@ namespace ValleLio.WS.CIslem
             }
             else
             {
-                xVarmi = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_ISLETME_EVRAKGIRISI WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(nFirmaId)} AND
+                xVarmi = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(FIRMAID) FROM MUH_ISLETME_EVRAKGIRISI WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(xSirket.Id)} AND
                                                                                 ISLEMYILI={SqlVtIslem.SqlKolonEkle(nIslemYili)}", kurumKod));
                 if (xVarmi > 0)
                 {
@@ -279,9 +279,9 @@ namespace ValleLio.WS.CIslem
                 }
             }
             long xhvarmi = 0;
-            if (nFirmaId > 0)
+            if (xSirket.Id > 0)
             {
-                xhvarmi = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(*) FROM MUH_TANITIM_PLAN WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(nFirmaId)} AND
+                xhvarmi = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar($@"SELECT COUNT(*) FROM MUH_TANITIM_PLAN WHERE FIRMAID={SqlVtIslem.SqlKolonEkle(xSirket.Id)} AND
                                                                     ISLEMYILI={SqlVtIslem.SqlKolonEkle(nIslemYili)}", kurumKod));
             }
             xSirket.HesapPlanindaKayitVar = false;
@@ -420,13 +420,13 @@ namespace ValleLio.WS.CIslem
             long xdevreyduvkdvhesapkodu;
             long xodenecekyuvkdvhesapkodu;
             long xyuvhesapid;
-            xdevredenkdvhesapkodu = 0;
-            xodenecekkdvhesapid = 0;
-            xdevreyduvkdvhesapkodu = 0;
-            xodenecekyuvkdvhesapkodu = 0;
             xyuvhesapid = 0;
             foreach (DataRow dr1 in dtkdv.Rows)
             {
+                xdevredenkdvhesapkodu = 0;
+                xodenecekkdvhesapid = 0;
+                xdevreyduvkdvhesapkodu = 0;
+                xodenecekyuvkdvhesapkodu = 0;
                 LinaIdReturn galvarexIdReturn = new LinaIdReturn();
                 galvarexIdReturn = VtIslem.VtLinaId("MUH_TANITIM_KDVVIRMAN", new LinaColumn { ColAd = "ID", ColValue = 0 }, GalvarexIdIslemTuru.IdArttirKeyYok, null, new List<LinaColumn>() { new LinaColumn { ColAd = "FIRMAID", ColValue = SqlVtIslem.SqlKolonEkle(pYeniFirmaId) }, new LinaColumn { ColAd = "ISLEMYILI", ColValue = SqlVtIslem.SqlKolonEkle(pYeniIslemYili) } }, kurumKod);
                 long _Id = galvarexIdReturn.PkValue;

@@ -587,8 +587,8 @@ namespace ValleLio.WS.CIslem
             foreach (DataRow datRow in datFirma.Rows)
             {
                 _datFirma.Rows[0]["DIREKTORADISOYADI"] = Lina.Common.ObjeDonustur.LinaString(datRow["ADI"]) + " " + Lina.Common.ObjeDonustur.LinaString(datRow["SOYADI"]);
-                _datFirma.Rows[0]["DIREKTORKIMLIK"] = Lina.Common.ObjeDonustur.LinaString(datRow["KIMLIK"]);
-                _datFirma.Rows[0]["DIREKTORTCKIMLIK"] = Lina.Common.ObjeDonustur.LinaString(datRow["TCKIMLIK"]);
+                _datFirma.Rows[0]["DIREKTORKIMLIK"] = Lina.Common.ObjeDonustur.LinaLong(datRow["KIMLIK"]);
+                _datFirma.Rows[0]["DIREKTORTCKIMLIK"] = Lina.Common.ObjeDonustur.LinaLong(datRow["TCKIMLIK"]);
                 _datFirma.Rows[0]["DIREKTORPASAPORTNO"] = Lina.Common.ObjeDonustur.LinaString(datRow["PASAPORT"]);
                 _datFirma.Rows[0]["DIREKTOREVADRESI"] = Lina.Common.ObjeDonustur.LinaString(datRow["EVADRESI"]);
                 _datFirma.Rows[0]["DIREKTORUYRUGU"] = Lina.Common.ObjeDonustur.LinaString(datRow["UYRUGU"]);
@@ -773,6 +773,7 @@ namespace ValleLio.WS.CIslem
                 {
                     //Kayda aktar
                     new HesapPlaniTanitimiCI().KayitYaz(lRecord, pKullanici, pKayitTarihi, kurumKod);
+                    lOlay = true;
 
                     //Birdaha kayıt olan kdvhezabına kdvhezabıid koyalım
                     if (lRecord.KdvHesapKoduID > 0)
