@@ -12,24 +12,23 @@ namespace ValleLio.WS.Tests
         [Fact]
         public void IstekKontrol_HashTekrarMakineVeDemo()
         {
-            // The service answers every refusal with the same fault (no exception details); each refusal below
-            // differs in one thing only from a request that passes.
+            // Each refusal below differs in one thing only from a request that passes; the client reads its text.
             Kullanici(120, ek: "MACID = 'AA-20'");
             var s = ServisFixture.Kanal<ISrvKullaniciSV>("SrvKullaniciSV");
 
             var istek = ServisFixture.Istek(120, macId: "AA-20");
             Assert.Equal(3, s.TemaCek(istek));
-            Assert.ThrowsAny<FaultException>(() => s.TemaCek(istek));
+            Assert.Equal("Bu istek daha önce işlem görmüş!", Assert.ThrowsAny<FaultException>(() => s.TemaCek(istek)).Message);
 
             var degisen = ServisFixture.Istek(120, macId: "AA-20");
             degisen.LinaNesneId = 7;
-            Assert.ThrowsAny<FaultException>(() => s.TemaCek(degisen));
+            Assert.Equal("HashCode hatası!", Assert.ThrowsAny<FaultException>(() => s.TemaCek(degisen)).Message);
             var baskaLisans = ServisFixture.Istek(120, macId: "AA-20");
             baskaLisans.KurumLisans = "BASKA-LISANS";
             baskaLisans.GetDestekHashCode();
-            Assert.ThrowsAny<FaultException>(() => s.TemaCek(baskaLisans));
+            Assert.Equal("HashCode hatası!", Assert.ThrowsAny<FaultException>(() => s.TemaCek(baskaLisans)).Message);
 
-            Assert.ThrowsAny<FaultException>(() => s.TemaCek(ServisFixture.Istek(120, macId: "BB-20")));
+            Assert.StartsWith("Hay aksi!", Assert.ThrowsAny<FaultException>(() => s.TemaCek(ServisFixture.Istek(120, macId: "BB-20"))).Message);
             Kullanici(122);
             Assert.Equal(3, s.TemaCek(ServisFixture.Istek(122, macId: "BB-20")));
 

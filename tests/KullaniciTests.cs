@@ -34,7 +34,8 @@ namespace ValleLio.WS.Tests
             Assert.Equal(1, Sayi($"SELECT COUNT(*) FROM SERVISLINK WHERE ID = {link.LinkNo} AND KULLANICIID = 101 AND MACID = 'AA-01-01'"));
             Assert.Equal("AA-01-01", Metin("SELECT MACID FROM SERVISKULLANICI WHERE ID = 101"));
 
-            Assert.ThrowsAny<FaultException>(() => genel.LinkUret(new Link { KullaniciId = 101, Tarih = DateTime.Today, MacId = "AA-01-01", KurumKod = K, KullaniciSifre = "yanlis" }));
+            var yanlis = Assert.ThrowsAny<FaultException>(() => genel.LinkUret(new Link { KullaniciId = 101, Tarih = DateTime.Today, MacId = "AA-01-01", KurumKod = K, KullaniciSifre = "yanlis" }));
+            Assert.Equal("Kullanıcı Şifresi Hatalı!", yanlis.Message);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.ServiceModel;
+using System.Threading;
 using System.Xml;
 using ValleLio.Lib.CIstek;
 using ValleLio.WS.CVt;
@@ -22,7 +23,11 @@ namespace ValleLio.WS.Tests
             Directory.CreateDirectory("update");
             Assert.Equal("", new VtOlustur().GetVtOlustur("") ?? "");
             Assert.Equal("", new VtOlustur().GetVtOlustur(Kurum) ?? "");
-            Host.Program.ServisleriAc();
+            // Mono's ServiceHost.Open leaves a transaction scope of its own as the opening thread's ambient transaction;
+            // the start's thread then only waits, so here too the hosts open on a thread that does nothing else.
+            var ac = new Thread(() => Host.Program.ServisleriAc());
+            ac.Start();
+            ac.Join();
         }
 
         public static T Kanal<T>(string servis)

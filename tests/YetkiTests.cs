@@ -118,6 +118,18 @@ namespace ValleLio.WS.Tests
             Assert.Equal(kayit.MobKullaniciClib.Id, oku.MobKullaniciClib.Id);
             var yetki = Assert.Single(oku.Data.Tables["SERVISKULLANICIMOBILYETKI"].Rows.Cast<DataRow>());
             Assert.Equal(("1401", "1"), (yetki["MOBMENUID"].ToString(), yetki["YETKI"].ToString()));
+
+            // A save that fails on its last write (a right on a menu that does not exist) leaves the rename and the change undone.
+            var bozuk = s.Kayit(new ServisKullaniciMobilYetkiType
+            {
+                ServisKontrol = Istek(),
+                MobKullaniciClib = kayit.MobKullaniciClib,
+                MobMenuListCLib = new List<KullaniciMobilMenuCL> { new() { MenuId = 1401, ModulId = 1, ModulTipi = 1, MenuSira = 1, MenuAdi = "Menu 1401 yeni", MenuPageAdi = "Sayfa1401", MenuTipi = 1 } },
+                MobYetkiListCLib = new List<KullaniciMobilYetkiCL> { new() { ServisKullaniciId = 114, MobMenuId = 1401, Durum = 1, Yetki = 0 }, new() { ServisKullaniciId = 114, MobMenuId = 14999, Durum = 1, Yetki = 1 } }
+            });
+            Assert.True(bozuk.IslemSonuc);
+            Assert.Equal("Menu 1401", Metin("SELECT MENUADI FROM SERVISKULLANICIMOBILMENU WHERE MENUID = 1401"));
+            Assert.Equal(1, Sayi("SELECT YETKI FROM SERVISKULLANICIMOBILYETKI WHERE SERVISKULLANICIID = 114 AND MOBMENUID = 1401"));
         }
     }
 }

@@ -54,8 +54,10 @@ namespace Oracle.DataAccess.Client
                 AllowUserVariables = true,
                 NoBackslashEscapes = true,
                 CharacterSet = "utf8mb4",
-                AutoEnlist = false,
+                // ODP.NET enlists in the ambient TransactionScope unless the connection string says Enlist=false.
+                AutoEnlist = !b.Oku("Enlist").Equals("false", StringComparison.OrdinalIgnoreCase),
                 GuidFormat = MySqlGuidFormat.None,
+                UseXaTransactions = false,
             }.ConnectionString;
         }
     }
@@ -119,7 +121,14 @@ namespace Oracle.DataAccess.Client
         {
             using (var c = Hazirla())
             {
-                var sonuc = f(c);
+                T sonuc;
+                try { sonuc = f(c); }
+                catch (MySqlException) when (c.CommandText.Contains("DO RELEASE_LOCK("))
+                {
+                    // Oracle ends a block's table locks with the session's transaction, so a failed block frees them too.
+                    using (var birak = Komut("DO RELEASE_ALL_LOCKS()")) birak.ExecuteNonQuery();
+                    throw;
+                }
                 if (_cikis.Count > 0)
                     using (var oku = Komut("SELECT " + string.Join(",", _cikis.Select(p => "@p_" + p.ParameterName))))
                     using (var r = oku.ExecuteReader())

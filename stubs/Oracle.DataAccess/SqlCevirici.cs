@@ -180,7 +180,7 @@ namespace Oracle.DataAccess.Client
             return govde.Substring(0, sec.Length) + string.Join(",", yeni) + govde.Substring(son);
         }
 
-        /// <summary>LOCK TABLE t IN ... MODE [WAIT n|NOWAIT]; inside a block -> GET_LOCK, released before the final END.</summary>
+        /// <summary>LOCK TABLE t IN ... MODE [WAIT n|NOWAIT]; inside a block -> GET_LOCK, released before the final END (OracleCommand frees it when the block fails).</summary>
         static string Lock(string s)
         {
             if (!Regex.IsMatch(s, @"\bBEGIN\b", I)) return s;
