@@ -38,9 +38,7 @@ namespace ValleLio.WS.Host
                 host.AddServiceEndpoint(tip.GetInterfaces().Single(i => i.IsDefined(typeof(ServiceContractAttribute), false)), binding, "");
                 host.Description.Behaviors.Add(new ServiceMetadataBehavior { HttpGetEnabled = true, HttpGetUrl = adres });
                 // The code words its refusals for the user (IstekKontrol, link, MAC): the client reads them from the fault.
-                var hata = host.Description.Behaviors.Find<ServiceDebugBehavior>();
-                if (hata == null) host.Description.Behaviors.Add(hata = new ServiceDebugBehavior());
-                hata.IncludeExceptionDetailInFaults = true;
+                host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
                 host.Open();
                 DataSetSemasiniAdlandir(host, adres);
                 hostlar.Add(host);
