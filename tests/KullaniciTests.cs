@@ -72,6 +72,11 @@ namespace ValleLio.WS.Tests
             var s = Servis();
             KullaniciYetkilerim Getir() => s.KullaniciGetir(new KullaniciYetkilerimGType { Istek = Istek(), KullaniciBilgisi = new KullaniciCL { ID = 107 } });
             Assert.Contains(s.KullaniciList(Istek()), k => k.ID == 107 && k.ADI == "Kullanici 107 ( U107 )");
+            // The list is refused to a request hashed without the server's licence number.
+            var lisanssiz = Istek();
+            lisanssiz.KurumLisans = null;
+            lisanssiz.GetDestekHashCode();
+            Assert.Equal("HashCode hatası!", Assert.ThrowsAny<FaultException>(() => s.KullaniciList(lisanssiz)).Message);
 
             var oku = Getir();
             Assert.True(oku.Kullanici.KayitVarmi);

@@ -29,6 +29,7 @@ namespace ValleLio.WS.ValleLioServis
 
         public List<KullaniciCL> KullaniciList(ServisIstek servisKontrol)
         {
+            ServisIstekIslemCI.IstekKontrol(servisKontrol);
             return KullaniciIslemleriCI.KullaniciList(servisKontrol.KurumKod);
         }
 
@@ -40,21 +41,25 @@ namespace ValleLio.WS.ValleLioServis
 
         public List<FavouritesCL> FavouritesList(ServisIstek istek)
         {
+            ServisIstekIslemCI.IstekKontrol(istek);
             return KullaniciIslemleriCI.Favouriteses(istek);
         }
 
         public void AddFavourites(FavouritesGType gType)
         {
+            ServisIstekIslemCI.IstekKontrol(gType.Istek);
             KullaniciIslemleriCI.AddFavourites(gType);
         }
 
         public void DeleteFavourites(FavouritesGType gType)
         {
+            ServisIstekIslemCI.IstekKontrol(gType.Istek);
             KullaniciIslemleriCI.DeleteFavourites(gType);
         }
 
         public void UpdateFavourites(FavouritesListGType gType)
         {
+            ServisIstekIslemCI.IstekKontrol(gType.Istek);
             KullaniciIslemleriCI.UpdateFavourites(gType);
         }
 
