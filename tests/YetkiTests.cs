@@ -75,22 +75,28 @@ namespace ValleLio.WS.Tests
             const int yil = 1913;
             if (Sayi("SELECT COUNT(*) FROM MUH_TANITIM_PLAN WHERE ID = 91301") == 0)
                 Sql($"INSERT INTO MUH_TANITIM_PLAN (ID, FIRMAID, ISLEMYILI, HESAPKODU, ADI) VALUES (91301, 91201, {yil}, '100.13', 'Kasa 13')");
+            // A statement header of the year with no detail rows: no detail is transferred for it.
+            if (Sayi("SELECT COUNT(*) FROM MUH_EXTRE_BASLIK WHERE ID = 91301") == 0)
+                Sql($"INSERT INTO MUH_EXTRE_BASLIK (ID, ISLEMYILI) VALUES (91301, {yil})");
             var s = ServisFixture.Kanal<IKullaniciDigerYetkiSV>("IsKullaniciDigerYetkiSV");
             KullaniciDigerYetkiType Tip(long kullanici = 1, string tablo = null) => new() { Istek = ServisFixture.Istek(kullanici), DigerYetki = new KullaniciDigerYetkiCL { IslemYili = yil, TabloAdi = tablo } };
 
             var ds = s.DataAktar(Tip());
             Assert.Equal("91301", Assert.Single(ds.Tables["MUH_TANITIM_PLAN"].Rows.Cast<DataRow>())["ID"].ToString());
-            Assert.DoesNotContain(ds.Tables.Cast<DataTable>(), t => t.TableName.StartsWith("SERVIS"));
+            Assert.DoesNotContain(ds.Tables.Cast<DataTable>(), t => t.TableName.StartsWith("SERVIS") || t.TableName == "MUH_EXTRE_DETAY");
             Assert.Empty(s.DataAktar(Tip(kullanici: 2)).Tables);
 
             var isimler = s.TabloIsimleriAktar(Tip());
             Assert.Equal("TUMTABLOLAR", isimler.TableName);
             Assert.Equal(1L, Satirlar(isimler).Single(r => r["TABLE_NAME"].ToString() == "MUH_TANITIM_PLAN")["GELENSATIRSAYISI"]);
-            Assert.All(Satirlar(isimler), r => Assert.True((long)r["GELENSATIRSAYISI"] > 0));
+            // Tables with nothing to transfer are gone from the list, not left in it as deleted rows.
+            Assert.All(isimler.Rows.Cast<DataRow>(), r => Assert.True((long)r["GELENSATIRSAYISI"] > 0));
+            Assert.DoesNotContain(isimler.Rows.Cast<DataRow>(), r => r["TABLE_NAME"].ToString() == "MUH_EXTRE_DETAY");
 
             var tablo = s.TabloAktar(Tip(tablo: "MUH_TANITIM_PLAN"));
             Assert.Equal(("MUH_TANITIM_PLAN", "100.13"), (tablo.TableName, Assert.Single(tablo.Rows.Cast<DataRow>())["HESAPKODU"]));
             Assert.Null(s.TabloAktar(Tip(tablo: "MUH_TANITIM_PLAN;DELETE")));
+            Assert.Empty(s.TabloAktar(Tip(tablo: "MUH_EXTRE_DETAY")).Rows);
         }
 
         [Fact]

@@ -39,15 +39,15 @@ namespace ValleLio.WS.CIslem
                                             WHERE  ID                  = {id} ";
             List<OracleParameter> lstParam = new List<OracleParameter>()
             {
-                new OracleParameter("BELGEID", OracleDbType.Long){ Value = gType.Belge.BelgeId }, 
+                new OracleParameter("BELGEID", OracleDbType.Int64){ Value = gType.Belge.BelgeId }, 
                 new OracleParameter("TIP", OracleDbType.NVarchar2){ Value = gType.Belge.Tip },
                 new OracleParameter("DOSYAADI", OracleDbType.NVarchar2){ Value = gType.Belge.DosyaAdi },
                 new OracleParameter("UZANTI", OracleDbType.NVarchar2){ Value = gType.Belge.Uzanti },
-                new OracleParameter("BOYUT", OracleDbType.Long){Value=gType.Belge.Icerik.Length},
+                new OracleParameter("BOYUT", OracleDbType.Int64){Value=gType.Belge.Icerik.Length},
                 new OracleParameter("ICERIK", OracleDbType.Blob){Value=gType.Belge.Icerik },
                 new OracleParameter("ACIKLAMA", OracleDbType.NVarchar2){ Value = gType.Belge.Aciklama },
-                new OracleParameter("ILKKAYITKULLANICIID", OracleDbType.Long){ Value =gType.Istek.KullaniciId }, 
-                new OracleParameter("LINKID", OracleDbType.Long){ Value = gType.Istek.LinkNo },
+                new OracleParameter("ILKKAYITKULLANICIID", OracleDbType.Int64){ Value =gType.Istek.KullaniciId }, 
+                new OracleParameter("LINKID", OracleDbType.Int64){ Value = gType.Istek.LinkNo },
             };
             #endregion
             VtIslem.ExecuteNonQuery(sql, lstParam, "");

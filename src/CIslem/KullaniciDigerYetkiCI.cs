@@ -171,7 +171,7 @@ namespace ValleLio.WS.CIslem
                         {
                             // MUH_EXTRE_DETAY rows take their year from the MUH_EXTRE_BASLIK
                             // header they belong to.
-                            dt = VtIslem.ExecuteReader(@"SELECT D.* FROM MUH_EXTRE_BASLIK B LEFT JOIN MUH_EXTRE_DETAY D ON D.EXTREBASLIKID=B.ID WHERE B.ISLEMYILI="
+                            dt = VtIslem.ExecuteReader(@"SELECT D.* FROM MUH_EXTRE_BASLIK B JOIN MUH_EXTRE_DETAY D ON D.EXTREBASLIKID=B.ID WHERE B.ISLEMYILI="
                                 + SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(nIslemYili)), kurumKod);
                             if (dt.Rows.Count > 0)
                             {
@@ -248,7 +248,7 @@ namespace ValleLio.WS.CIslem
                         }
                         else if (sqlTabloIsmi == "MUH_EXTRE_DETAY")
                         {
-                            sqlCumle = @"SELECT COUNT(*) FROM MUH_EXTRE_BASLIK B LEFT JOIN MUH_EXTRE_DETAY D ON D.EXTREBASLIKID=B.ID WHERE B.ISLEMYILI="
+                            sqlCumle = @"SELECT COUNT(*) FROM MUH_EXTRE_BASLIK B JOIN MUH_EXTRE_DETAY D ON D.EXTREBASLIKID=B.ID WHERE B.ISLEMYILI="
                                 + SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(nIslemYili));
                             dr["GELENSATIRSAYISI"] = ObjeDonustur.LinaLong(VtIslem.ExecuteScalar(sqlCumle, kurumKod));
                             devamEt = false;
@@ -274,6 +274,7 @@ namespace ValleLio.WS.CIslem
                         dr.Delete();
                     }
                 }
+                dtTumTablolar.AcceptChanges();
             }
 
             return dtTumTablolar;
@@ -307,7 +308,7 @@ namespace ValleLio.WS.CIslem
                     }
                     else if (pTabloismi == "MUH_EXTRE_DETAY")
                     {
-                        dt = VtIslem.ExecuteReader(@"SELECT /* + PARALLEL */ D.* FROM MUH_EXTRE_BASLIK B LEFT JOIN MUH_EXTRE_DETAY D ON D.EXTREBASLIKID=B.ID WHERE B.ISLEMYILI="
+                        dt = VtIslem.ExecuteReader(@"SELECT /* + PARALLEL */ D.* FROM MUH_EXTRE_BASLIK B JOIN MUH_EXTRE_DETAY D ON D.EXTREBASLIKID=B.ID WHERE B.ISLEMYILI="
                             + SqlVtIslem.SqlKolonEkle(ObjeDonustur.LinaInt(nIslemYili)), kurumKod);
                         dt.TableName = pTabloismi;
                         devamEt = false;

@@ -97,7 +97,7 @@ namespace ValleLio.WS.CIslem
                 OkunanDeger.HataTipi = 3;
                 return OkunanDeger;
             }
-            else if(!sifreDegistiremez && (OkunanDeger.Password.Trim() == "" || adminSifreyiDegistir))
+            else if(!sifreDegistiremez && (OkunanDeger.Password.Trim() == "" || (adminSifreyiDegistir && OkunanDeger.Password == OkunanDeger.XPassword)))
             {
                 OkunanDeger.HataTipi = 4;
                 return OkunanDeger;
@@ -105,11 +105,6 @@ namespace ValleLio.WS.CIslem
             else if(OkunanDeger.Password != OkunanDeger.XPassword)
             {
                 OkunanDeger.HataTipi = 2;
-                return OkunanDeger;
-            }
-            else if (tekKullanici == 1)
-            {
-                VtIslem.ExecuteNonQuery(string.Format(@"UPDATE SERVISKULLANICI SET TEKGIRISLIKKULLANICI = 2, KILITTARIH = NULL, SONKAYITTARIHI = SYSDATE WHERE ID = {0} AND TIP = 1", OkunanDeger.KullaniciId), user.KurumKod);
                 return OkunanDeger;
             }
             else if (tekKullanici > 1)
@@ -213,6 +208,10 @@ namespace ValleLio.WS.CIslem
                     OkunanDeger.MacAdresi = user.MacAdresi;
                     OkunanDeger.CpuID = user.CpuID;
                 }
+                if (tekKullanici == 1)
+                {
+                    VtIslem.ExecuteNonQuery(string.Format(@"UPDATE SERVISKULLANICI SET TEKGIRISLIKKULLANICI = 2, KILITTARIH = NULL, SONKAYITTARIHI = SYSDATE WHERE ID = {0} AND TIP = 1", OkunanDeger.KullaniciId), user.KurumKod);
+                }
                 return OkunanDeger;
             }
 
@@ -248,6 +247,7 @@ namespace ValleLio.WS.CIslem
                 else modulIds += "," + ObjeDonustur.LinaString(row["MODULID"]);
                 i++;
             }
+            if (modulIds == "") modulIds = "NULL";
             /////////////////////////////////////
             switch (gtype.Versiyon)
             {
@@ -466,7 +466,8 @@ namespace ValleLio.WS.CIslem
 
         internal static void AddFavourites(FavouritesGType gType)
         {
-            string sql = @"BEGIN INSERT INTO SERVISSIKKULLANILANLAR (
+            string sql = @"BEGIN LOCK TABLE SERVISSIKKULLANILANLAR IN EXCLUSIVE MODE;
+                            INSERT INTO SERVISSIKKULLANILANLAR (
                             ID, USERID, FORMID, 
                             SIRANO, ILKKAYITKULLANICIID, ILKKAYITTARIHI, 
                             SONKAYITKULLANICIID, SONKAYITTARIHI, LINKID) 
@@ -640,8 +641,14 @@ namespace ValleLio.WS.CIslem
             vt.CmdIslem.CommandType = System.Data.CommandType.Text;
             vt.CmdIslem.CommandText = sql;
             vt.CmdIslem.Parameters.Add("RESIM", OracleDbType.Blob).Value = resim;
-            vt.CmdIslem.ExecuteNonQuery();
-            vt.Close();
+            try
+            {
+                vt.CmdIslem.ExecuteNonQuery();
+            }
+            finally
+            {
+                vt.Close();
+            }
             return kullaniciId;
         }
         internal static int ResimYukle(ServisIstek link, byte[] resim)

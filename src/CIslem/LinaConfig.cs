@@ -29,7 +29,7 @@ namespace ValleLio.WS.CIslem
         public  List<ServiceUrl> GetServiceUrl(bool local = true)
         {
             List<ServiceUrl> liste = new List<ServiceUrl>();
-            foreach (var item in local ? _servisUrls : _servisUrlsRemote)
+            foreach (var item in (local ? _servisUrls : _servisUrlsRemote) ?? new string[0])
             {
                 var parcalar = item.Split('=');
                 var urls = parcalar[1].Split(';');

@@ -34,6 +34,7 @@ namespace ValleLio.WS.CIslem
             MesajYaz(fileName, sonuc);
         }
 
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public static void MesajYaz(string fileName, string message)
         {
             _fileStream = new FileStream(fileName, FileMode.OpenOrCreate);

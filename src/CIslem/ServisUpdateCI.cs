@@ -44,7 +44,7 @@ namespace ValleLio.WS.CIslem
 
             if (sysMod != null && sysMod.Tip == 1)
             {
-                modulAd = updatePath + @"tr\" + modulAd;
+                modulAd = updatePath + @"tr\" + sysMod.Ad;
             }
 
             updateFile.FileByteStream = new MemoryStream();

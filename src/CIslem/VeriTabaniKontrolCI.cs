@@ -76,7 +76,7 @@ namespace ValleLio.WS.CIslem
                     if (mAsm != null)
                     {
                         Type myI = mAsm.GetType(sinifAd + ".CVt.VtOlustur");
-                        var methodInfo = myI.GetProperty("GetVtHazirla").GetMethod;
+                        var methodInfo = myI?.GetProperty("GetVtHazirla")?.GetMethod;
                         if (methodInfo != null)
                         {
                             object obj = Activator.CreateInstance(myI, null);

@@ -10,7 +10,7 @@ using MySqlConnector;
 
 namespace Oracle.DataAccess.Client
 {
-    public enum OracleDbType { Blob, Clob, Date, Decimal, Int32, Long, NVarchar2, Varchar2 }
+    public enum OracleDbType { Blob, Clob, Date, Decimal, Int32, Int64, Long, NVarchar2, Varchar2 }
 
     public sealed class OracleConnectionStringBuilder : DbConnectionStringBuilder
     {
