@@ -10,7 +10,7 @@ namespace ValleLio.WS.CVt
             {
                 ObjeAd = "InsertSQL",
                 Sql = @"BEGIN 
-                        DELETE SERVISLINANESNETUR 
+                        DELETE SERVISLINANESNETUR; 
                         COMMIT; 
                         INSERT ALL 
                         INTO SERVISLinaNESNETUR (ID,AD) VALUES (1,'MODUL') 
