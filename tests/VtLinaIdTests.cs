@@ -21,7 +21,7 @@ namespace ValleLio.WS.Tests
             Assert.Equal("321", satir.Rows[0]["ACIKLAMA"]);
         }
 
-        static LinaIdReturn Id(GalvarexIdIslemTuru tur, long id, int? grup, int? sira, string ad) =>
+        static LinaIdReturn Id(GalvarexIdIslemTuru tur, long id, int? grup, object sira, string ad) =>
             VtIslem.VtLinaId("TST_LINAID", new LinaColumn { ColAd = "ID", ColValue = id }, tur,
                 grup == null ? null : new List<LinaColumn> { new LinaColumn { ColAd = "GRUP", ColValue = grup }, new LinaColumn { ColAd = "SIRA", ColValue = sira } },
                 new List<LinaColumn> { new LinaColumn { ColAd = "AD", ColValue = ad } }, ServisFixture.Kurum);
@@ -60,7 +60,10 @@ namespace ValleLio.WS.Tests
             Assert.Equal(0, Sayi("AD = 'F'"));
             Assert.Equal(53, Id(GalvarexIdIslemTuru.IdArttirKeySabit, 0, 8, 1, "G").PkValue);
             Assert.Equal(1, Sayi("ID = 53 AND GRUP = 8 AND SIRA = 1"));
-            Assert.Equal(6, Sayi("1 = 1"));
+
+            // A last key column of another type (here a decimal) is declared with a length, as PL/SQL requires.
+            Assert.Equal(54, Id(GalvarexIdIslemTuru.IdArttirKeyArttir, 0, 9, 1m, "H").PkValue);
+            Assert.Equal(7, Sayi("1 = 1"));
             VtIslem.ExecuteNonQuery("DROP TABLE TST_LINAID", kurum);
         }
     }

@@ -153,10 +153,11 @@ namespace ValleLio.WS.Vt
             VtBaglan vtBaglan = new VtBaglan();
             vtBaglan.Open(kurumKod);
 
-            var sSql = string.Format("INSERT INTO SERVISVERIISLEM\r\n" +
+            var sSql = string.Format("BEGIN LOCK TABLE SERVISVERIISLEM IN EXCLUSIVE MODE;\r\n" +
+                                     "                                         INSERT INTO SERVISVERIISLEM\r\n" +
                                      "                                         (ID,LINKID,GalvarexNESNEID,ISLEM,TABLO,TABLOKAYITID,VERIONCEKI,VERISONRAKI,\r\n" +
                                      "                                          ILKKAYITKULLANICIID, SONKAYITKULLANICIID )\r\n" +
-                                     "                                         VALUES ((SELECT COALESCE(MAX(ID),0) + 1 FROM SERVISVERIISLEM),{0},{1},{2},{3},{4},{5},{6},{7},{8}) ",
+                                     "                                         VALUES ((SELECT COALESCE(MAX(ID),0) + 1 FROM SERVISVERIISLEM),{0},{1},{2},{3},{4},{5},{6},{7},{8}); END;",
                                      SqlVtIslem.SqlKolonEkle(LinkId),
                                      SqlVtIslem.SqlKolonEkle(GalvarexNesneId),
                                      SqlVtIslem.SqlKolonEkle((int)Islem),
@@ -169,8 +170,14 @@ namespace ValleLio.WS.Vt
                                      );
             vtBaglan.CmdIslem.CommandType = CommandType.Text;
             vtBaglan.CmdIslem.CommandText = sSql;
-            vtBaglan.CmdIslem.ExecuteNonQuery();
-            vtBaglan.Close();
+            try
+            {
+                vtBaglan.CmdIslem.ExecuteNonQuery();
+            }
+            finally
+            {
+                vtBaglan.Close();
+            }
         }
     }
 }

@@ -24,8 +24,9 @@ namespace ValleLio.WS.Vt
             var command = Conn.CreateCommand();
             Conn.Open();
 
-            string sql = @"INSERT INTO SERVISVERIISLEM(ID,LINKID,LinaNESNEID,ISLEM,TABLO,TABLOKAYITID,VERIONCEKI,VERISONRAKI)
-                                         VALUES ((SELECT COALESCE(MAX(ID),0) + 1 FROM SERVISVERIISLEM),:LINKID,:NESNEID,:ISLEM,:TABLO,:TABLOKAYITID,:VERIONCEKI,:VERISONRAKI) ";
+            string sql = @"BEGIN LOCK TABLE SERVISVERIISLEM IN EXCLUSIVE MODE;
+                                         INSERT INTO SERVISVERIISLEM(ID,LINKID,GalvarexNESNEID,ISLEM,TABLO,TABLOKAYITID,VERIONCEKI,VERISONRAKI)
+                                         VALUES ((SELECT COALESCE(MAX(ID),0) + 1 FROM SERVISVERIISLEM),:LINKID,:NESNEID,:ISLEM,:TABLO,:TABLOKAYITID,:VERIONCEKI,:VERISONRAKI); END;";
 
             command.CommandType = CommandType.Text;
             command.CommandText = sql;
@@ -40,13 +41,16 @@ namespace ValleLio.WS.Vt
             try
             {
                 command.ExecuteNonQuery();
-                Conn.Close();
 
             }
             catch (System.Exception ex)
             {
-                new System.Exception("Log Oluşturmada Hata!" + System.Environment.NewLine + ex.Message);
+                throw new System.Exception("Log Oluşturmada Hata!" + System.Environment.NewLine + ex.Message);
 
+            }
+            finally
+            {
+                Conn.Close();
             }
         }
     }

@@ -23,7 +23,7 @@ namespace ValleLio.WS.Vt
             }
 
             Conn = new OracleConnection(ConnetionString);
-            using (var sqlCmd = CmdIslem = new OracleCommand())
+            CmdIslem = new OracleCommand();
             {
                 if (!Conn.State.Equals(ConnectionState.Open))
                 {

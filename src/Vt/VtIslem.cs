@@ -468,7 +468,7 @@ namespace ValleLio.WS.Vt
         #region VtIDENTIFY
         /// <summary>
         /// Maps a value to the PL/SQL type used when declaring the last uIndex column's variable.
-        /// Unknown types fall back to VARCHAR2.
+        /// Unknown types fall back to VARCHAR2(200), as strings do.
         /// </summary>
         private static String LinaDbType(Object o)
         {
@@ -488,7 +488,7 @@ namespace ValleLio.WS.Vt
             {
                 return "DATE";
             }
-            return "VARCHAR2";
+            return "VARCHAR2(200)";
         }
         /// <summary>
         /// Builds and runs one anonymous PL/SQL block that picks the key value and inserts the row
@@ -685,6 +685,7 @@ namespace ValleLio.WS.Vt
                     j += 1;
                     if (j > 200)
                     {
+                        vtBaglan.Close();
                         throw;
                     }
                 }
@@ -728,7 +729,7 @@ namespace ValleLio.WS.Vt
             String vtObjeKontrol = null;
             // This column list is read once, before any change. The per-column checks below rely
             // on it, and KolonKontrol queries again before each ALTER.
-            DataTable dt = ExecuteReader(String.Format(@"SELECT COLUMN_NAME FROM user_tab_cols WHERE TABLE_NAME = {0}", vtObje.ObjeAd.SqlKolonEkle()), kurumKod);
+            DataTable dt = ExecuteReader(String.Format(@"SELECT COLUMN_NAME FROM user_tab_cols WHERE TABLE_NAME = {0}", vtObje.ObjeAd.Trim().ToUpper().SqlKolonEkle()), kurumKod);
 
             if (vtObje.Tur == VtObjeTur.Tablo)
             {

@@ -208,7 +208,7 @@ namespace Oracle.DataAccess.Client
             return s;
         }
 
-        /// <summary>Types MariaDB lacks, constraint states, a bare VARCHAR2 variable, trigger REFERENCING.</summary>
+        /// <summary>Types MariaDB lacks, constraint states, trigger REFERENCING.</summary>
         static string Ddl(string s)
         {
             s = Rx(s, @"\b(N?VARCHAR2|N?CHAR)\s*\(\s*(\d+)\s*(?:BYTE|CHAR)\s*\)", m => m.Groups[1].Value + "(" + m.Groups[2].Value + ")");
@@ -223,7 +223,6 @@ namespace Oracle.DataAccess.Client
             // so integer ids of 10 to 17 digits take the 18 of the ids they point at.
             s = Rx(s, @"\bNUMBER\s*\(\s*1[0-7]\s*\)", m => "NUMBER(18)");
             s = Rx(s, @"\bENABLE\s+(?:NO)?VALIDATE\b", m => "");
-            s = Rx(s, @"\bVARCHAR2\b(?=\s*(?::=|;|DEFAULT\b))", m => "VARCHAR2(4000)");
             return Rx(s, @"\bREFERENCING(?:\s+(?:NEW|OLD|PARENT)\s+AS\s+\w+)+", m => "");
         }
 
